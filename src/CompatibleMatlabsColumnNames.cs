@@ -1,4 +1,3 @@
-using CommonFileConstants;
 using static UtilityCommon.BaseReleaseInfo;
 
 namespace UtilityCommon

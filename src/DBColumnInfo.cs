@@ -26,7 +26,7 @@ namespace UtilityCommon
     public MappingType mapping { get; private set; }
     public DataSetDateTime? dsDateTime { get; private set; }
 
-    public DBColumnInfo(string _name, Type _type, bool _primaryKey, bool _allowDBNulls, bool _unique, MappingType _mapping, DataSetDateTime? _dsDateTime)
+    public DBColumnInfo(string _name, Type _type, bool _primaryKey, bool _allowDBNulls, bool _unique, MappingType _mapping, DataSetDateTime? _dsDateTime = null)
       {
       name = _name;
       type = _type;

@@ -354,7 +354,7 @@ namespace UtilityCommon
       // wraps; for example 4294967297 becomes 1.
       return (int)ToInt64(row, ValueName, lDefVar, lMinVar);
       }
-    public static int ToInt32(DataRow row, string ValueName, int? DefaultValue, int? MinValue)
+    public static int ToInt32(DataRow row, string ValueName, int? DefaultValue, int? MinValue = null)
     {
         long? lMinVar = (MinValue == null ? (long?)null : (long)MinValue);
         long? lDefVar = (DefaultValue == null ? (long?)null : (long)DefaultValue);

@@ -367,7 +367,7 @@ namespace UtilityCommon
 		/// taken from a GFortran display name parses too. Null, empty or unrecognised text returns
 		/// DefaultValue rather than throwing.
 		/// </summary>
-		public static eTarget ToEnum(string Value, eTarget DefaultValue)
+		public static eTarget ToEnum(this string Value, eTarget DefaultValue)
 		{
 			eTarget nReturn = DefaultValue;
 
@@ -1679,7 +1679,7 @@ namespace UtilityCommon
 		/// Enterprise and Desktop Express aliases. A null or unmatched Value returns
 		/// DefaultVersion, because string.Compare of a null against a non-null string is never 0.
 		/// </summary>
-		public static eVSVersion ToEnum(string Value, eVSVersion DefaultVersion)
+		public static eVSVersion ToEnum(this string Value, eVSVersion DefaultVersion)
 		{
 			if (string.Compare(Value, DN_VS2002, true) == 0)
 				return (eVSVersion.VS2002);

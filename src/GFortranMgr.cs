@@ -247,7 +247,7 @@ namespace UtilityCommon
         /// </summary>
         public static GFortranBase Find(eGFortranVersion SpecifiedVersion)
         {
-            if (SpecifiedVersion == eGFortranVersion.Unknown)
+            if (SpecifiedVersion == eGFortranVersion.None)
             {
                 return null;
             }

@@ -21,6 +21,7 @@ namespace UtilityCommon
         private static readonly string USER_JAYAS             = "user09";
         private static readonly string USER_GLENN             = "user10";
         private static readonly string USER_ERIC              = "user11";
+        private static readonly string USER_NORVIVEL          = "user12";
 
         public static bool IsUserJohn(string UserName)
         {
@@ -98,6 +99,11 @@ namespace UtilityCommon
         public static bool IsUserEric(string UserName)
         {
             return (UserName.CompareTo(USER_ERIC) == 0);
+        }
+
+        public static bool IsUserNorvivel(string UserName)
+        {
+            return (UserName.CompareTo(USER_NORVIVEL) == 0);
         }
     }
 }

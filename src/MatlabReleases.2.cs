@@ -1,4 +1,3 @@
-using Drarefen_Utilities_Gui_ns;
 using System;
 using System.Collections.Generic;
 using System.IO;

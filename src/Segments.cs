@@ -83,7 +83,7 @@ namespace UtilityCommon
 			return Copy;
 		}
 
-		public static string[] Filter( string Value, string Key1, string Key2 )
+		public static string[] Filter( string Value, string Key1, string Key2 = null )
 		{
 			if( String.IsNullOrEmpty(Value) )
 			{
@@ -786,7 +786,7 @@ namespace UtilityCommon
         /// Trims, then removes at most one leading and one trailing double quote, so a lone "\""
         /// becomes empty.
         /// </summary>
-        static private string DeQuote(string Value)
+        static public string DeQuote(string Value)
         {
             if  (string.IsNullOrEmpty(Value))
             {

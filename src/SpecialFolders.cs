@@ -4,7 +4,6 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using System.Runtime.InteropServices;
-using DBAccessUtility;
 
 using Microsoft.Win32;
 using System.ServiceProcess;

@@ -8,7 +8,7 @@ namespace UtilityCommon
 	/// </summary>
 	public static class Strings
 	{
-		public static bool IsNullOrEmpty(string[] obj)
+		public static bool IsNullOrEmpty(this string[] obj)
 		{
 			if (obj==null || obj.Length==0)
 			{
@@ -222,7 +222,7 @@ namespace UtilityCommon
 		/// </summary>
 		/// <param name="A"></param>
 		/// <returns></returns>
-		public static string[] RemoveNulls( string[] A )
+		public static string[] RemoveNulls( this string[] A )
 		{
 			if( A==null || A.Length==0 )
 			{

@@ -36,7 +36,8 @@ namespace UtilityCommon
         /// Log is ordinal 0, so it is the value of an uninitialised MsgClass field, not None.
         /// </summary>
         Log,
-        None
+        None,
+        Misc
     }
 
     /// <summary>

@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using Microsoft.Win32.TaskScheduler;
 using System;
 using System.Data;
 using System.DirectoryServices;

@@ -1019,7 +1019,7 @@ namespace UtilityCommon
             // InstallFolder, ignoring case. It is taken as the last word before the year.
             if (!string.IsNullOrEmpty(InstallFolder) && !string.IsNullOrEmpty(Year))
             {
-                foreach (var Program in InstalledPrograms.ProgramsList)
+                foreach (UninstallInfo Program in InstalledPrograms.ProgramsList)
                 {
                     if (Program != null)
                     {

@@ -225,7 +225,7 @@ namespace UtilityCommon
 					}
 				catch(Exception ex)
 					{
-					ShowError(Msgs, string.Format("{0}Error: {1}", Tab2, ex.Message));
+					ShowError(null, string.Format("{0}Error: {1}", Tab2, ex.Message));
 					}
 				}
 			} // DetectAndRegister

@@ -112,10 +112,10 @@ namespace UtilityCommon
             {
                 if (this.IsTypeKnown)
                 {
-                    if (VSVersion != eVSVersion.none && (string.Compare(type, "visual_studio", true) == 0)) { return true; }
+                    if (VSVersion != eVSVersion.Unknown && (string.Compare(type, "visual_studio", true) == 0)) { return true; }
                     // Unlike the line above, this check is case-sensitive: "VS2019" does not
                     // match, but "vs2019" does.
-                    if (VSVersion != eVSVersion.none && (type.IndexOf("vs") >= 0)) { return true; }
+                    if (VSVersion != eVSVersion.Unknown && (type.IndexOf("vs") >= 0)) { return true; }
                 }
                 return false;
             }

@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+namespace UtilityCommon
+{
+    /// <summary>
+    /// The main window: a message tree that shows the report of the detection run, which starts
+    /// once the window is shown. Every message also goes to the log file.
+    /// </summary>
+    public class CompilerDetectorForm : Form
+    {
+        public static int ExitCode { get; set; }
+
+        public static readonly string CatalogFileName = "Released_Software.xml";
+
+        private readonly TreeView Messages = new TreeView();
+        private readonly FileLogLocal Log = new FileLogLocal();
+
+        public CompilerDetectorForm(string[] args)
+        {
+            Text = "Compiler Detector";
+            Width = 900;
+            Height = 700;
+
+            Messages.Dock = DockStyle.Fill;
+            MenuStrip menu = new MenuStrip();
+            ToolStripMenuItem file = new ToolStripMenuItem("&File");
+            file.DropDownItems.Add("&Save messages...", null, SaveMessages_Click);
+            menu.Items.Add(file);
+            Controls.Add(Messages);
+            Controls.Add(menu);
+            MainMenuStrip = menu;
+            MsgWdw.ConnectTo(Messages);
+
+            Log.UserSubFolder = "CompilerDetector";
+            Log.UserFileName = "CompilerDetector.txt";
+            Log.Initialize();
+
+            BaseInfo.MsgEvent += Show;
+            BaseMessaging.MsgEvent += Show;
+            InstalledPrograms.MsgEvent += Show;
+            PyManager.MsgEvent += Show;
+
+            Shown += delegate { Run(); };
+        }
+
+        /// <summary>
+        /// Each message goes to the tree and to the log.
+        /// </summary>
+        private void Show(object sender, MsgEventArgs args)
+        {
+            MsgWdw.Add(sender, args);
+            Log.Add(sender, args);
+        }
+
+        private void Run()
+        {
+            Show(this, new MsgEventArgs(MsgCategory.Info, "Development tools installed on " + Environment.MachineName, true));
+
+            InstalledPrograms.AutoDetectPrograms();
+            foreach (IMedic medic in new IMedic[] { new PowerShellInfo(), new PyManager() })
+            {
+                medic.Detect();
+                medic.GetConflicts();
+                medic.Display();
+            }
+        }
+
+        private void SaveMessages_Click(object sender, EventArgs e)
+        {
+            using (SaveFileDialog dialog = new SaveFileDialog())
+            {
+                dialog.Filter = "Text files (*.txt)|*.txt|All files (*.*)|*.*";
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    MsgWdw.Save(dialog.FileName, false);
+                }
+            }
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            Log.Cleanup();
+            ExitCode = 0;
+            base.OnFormClosed(e);
+        }
+    }
+}
