@@ -41,6 +41,15 @@ namespace UtilityCommon
             BaseMessaging.MsgEvent += Show;
             InstalledPrograms.MsgEvent += Show;
             PyManager.MsgEvent += Show;
+            VisualStudioMasterMgr.MsgEvent += Show;
+            VisualStudioMgr.MsgEvent += Show;
+            VisualStudio20xxMgr.MsgEvent += Show;
+            IntelFortranClassicMgr.MsgEvent += Show;
+            IntelFortranIfxMgr.MsgEvent += Show;
+            GFortranMgr.MsgEvent += Show;
+            MatlabMgr.MsgEvent += Show;
+            ProductsList.MsgEvent += Show;
+            BaseDataTable.MsgEvent += Show;
 
             Shown += delegate { Run(); };
         }
@@ -57,13 +66,46 @@ namespace UtilityCommon
         private void Run()
         {
             Show(this, new MsgEventArgs(MsgCategory.Info, "Development tools installed on " + Environment.MachineName, true));
+            LoadCatalog();
 
             InstalledPrograms.AutoDetectPrograms();
-            foreach (IMedic medic in new IMedic[] { new PowerShellInfo(), new PyManager() })
+            IMedic[] medics =
+            {
+                new PowerShellInfo(), new PyManager(), new VisualStudioMasterMgr(),
+                new IntelFortranClassicMgr(), new IntelFortranIfxMgr(), new GFortranMgr(), new MatlabMgr(),
+            };
+            foreach (IMedic medic in medics)
             {
                 medic.Detect();
                 medic.GetConflicts();
                 medic.Display();
+            }
+
+            ProductsList.Save(ProductsList.Generate(File.GetLastWriteTime(Application.ExecutablePath).ToString()));
+        }
+
+        /// <summary>
+        /// Loads the release catalog that ships beside the program. A missing or broken file is
+        /// reported; MATLAB then keeps its built-in list.
+        /// </summary>
+        private void LoadCatalog()
+        {
+            string fileName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, CatalogFileName);
+            try
+            {
+                IntelReleases.Initialize(fileName);
+            }
+            catch (Exception ex)
+            {
+                Show(this, new MsgEventArgs(MsgCategory.Error, ex.Message));
+            }
+            try
+            {
+                MatlabReleases.Initialize(fileName);
+            }
+            catch (Exception ex)
+            {
+                Show(this, new MsgEventArgs(MsgCategory.Error, ex.Message));
             }
         }
 

@@ -306,6 +306,16 @@ public class PyManager : IMedic
 
     public void Display()
     {
+        ShowLine();
+        ShowInfo("Python", true);
+        if (PyVersions.Count == 0)
+        {
+            ShowInfo(Tab1 + "<not detected>");
+        }
+        foreach (PyVersionInfo pyVersionInfo in PyVersions)
+        {
+            ShowInfo(Tab1 + pyVersionInfo.VersionNumber);
+        }
     }
     private void ShowLine(ArrayList m)
     {
