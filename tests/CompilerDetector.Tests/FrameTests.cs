@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using UtilityCommon;
 using Xunit;
@@ -8,6 +9,26 @@ namespace CompilerDetector.Tests
 {
     public class FrameTests
     {
+        [Fact]
+        public void ReportReachesTheTreeTheLogAndASavedFileAndEndsWithExitCodeZero()
+        {
+            CompilerDetectorForm.ExitCode = -1;
+            string saved = Path.Combine(TestHost.NewFolder(), "messages.txt");
+            string[] lines;
+            using (CompilerDetectorForm form = TestHost.StartForm())
+            {
+                lines = TestHost.Lines(form);
+                MsgWdw.Save(saved, false);
+                form.Close();
+            }
+            Assert.StartsWith("Development tools installed on", lines[0]);
+            Assert.Contains(lines[0], File.ReadAllText(saved));
+            string log = Path.Combine(SpecialFolders.GetFolderPath(SpecialFolders.SpecialFolder.CommonApplicationData),
+                "CompilerDetector", "CompilerDetector.txt");
+            Assert.Contains(lines[0], File.ReadAllText(log));
+            Assert.Equal(0, CompilerDetectorForm.ExitCode);
+        }
+
         [Fact]
         public void SearchKeyCountsTheKeysWhoseWordsMatch()
         {
