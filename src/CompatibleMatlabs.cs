@@ -132,10 +132,8 @@ namespace UtilityCommon
 				if (null == Row || null == Row.row) { throw new Exception("Row = null. "); }
 				if (string.IsNullOrEmpty(Row.CompilerOID)) { throw new Exception("Compiler not specified. "); }
 				if (string.IsNullOrEmpty(Row.OID)) { throw new Exception("OID not specified. "); }
-				// This overload passes only the OID as the key, unlike the detected-row overload
-				// which passes compiler and OID; the compiler is still required to be non-empty
-				// before the row goes in.
-				object[] keys = new object[] { Row.OID };
+				// Keyed by compiler then OID, as the table's two-column primary key.
+				object[] keys = new object[] { Row.CompilerOID, Row.OID };
 				AddRow(Row.row, keys);
 			}
 			catch (Exception ex)

@@ -160,9 +160,8 @@ namespace UtilityCommon
 				if (null == Row || null == Row.row) { throw new Exception("Row = null. "); }
 				if (string.IsNullOrEmpty(Row.Compiler)) { throw new Exception("Compiler not specified. "); }
 				if (string.IsNullOrEmpty(Row.OID)) { throw new Exception("OID not specified. "); }
-				// This overload passes only the OID as the key; the compiler is still required to
-				// be non-empty before the row goes in.
-				object[] keys = new object[] { Row.OID };
+				// Keyed by compiler then OID, as the table's two-column primary key.
+				object[] keys = new object[] { Row.Compiler, Row.OID };
 				AddRow(Row.row, keys);
 			}
 			catch (Exception ex)

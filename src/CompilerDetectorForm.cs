@@ -82,6 +82,14 @@ namespace UtilityCommon
             }
 
             ProductsList.Save(ProductsList.Generate(File.GetLastWriteTime(Application.ExecutablePath).ToString()));
+            try
+            {
+                CompatibilityInfo.Save(CompatibilityInfo.Generate());
+            }
+            catch (Exception ex)
+            {
+                Show(this, new MsgEventArgs(MsgCategory.Error, "Unable to save " + CompatibilityInfo.FILENAME + ". " + ex.Message));
+            }
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace UtilityCommon
 		/// <summary>
 		/// The folder sits under the all-users shared documents folder.
 		/// </summary>
-		public static string FolderName { get { return Path.Combine( System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments), "DalviVia\\ATS"); } }
+		public static string FolderName { get { return Path.Combine( System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonDocuments), "DalviVia", "ATS"); } }
 
 		private static GFortranMgr ref_GFortranMgr = null;
 		private static IntelFortranClassicMgr ref_IntelFortranClassicMgr = null;
