@@ -15,7 +15,28 @@ namespace UtilityCommon
         public static readonly string CatalogFileName = "Released_Software.xml";
 
         private readonly TreeView Messages = new TreeView();
-        private readonly FileLogLocal Log = new FileLogLocal();
+        private static readonly FileLogLocal Log = new FileLogLocal
+        {
+            UserSubFolder = "CompilerDetector",
+            UserFileName = "CompilerDetector.txt",
+        };
+
+        static CompilerDetectorForm()
+        {
+            BaseInfo.MsgEvent += ShowMessage;
+            BaseMessaging.MsgEvent += ShowMessage;
+            InstalledPrograms.MsgEvent += ShowMessage;
+            PyManager.MsgEvent += ShowMessage;
+            VisualStudioMasterMgr.MsgEvent += ShowMessage;
+            VisualStudioMgr.MsgEvent += ShowMessage;
+            VisualStudio20xxMgr.MsgEvent += ShowMessage;
+            IntelFortranClassicMgr.MsgEvent += ShowMessage;
+            IntelFortranIfxMgr.MsgEvent += ShowMessage;
+            GFortranMgr.MsgEvent += ShowMessage;
+            MatlabMgr.MsgEvent += ShowMessage;
+            ProductsList.MsgEvent += ShowMessage;
+            BaseDataTable.MsgEvent += ShowMessage;
+        }
 
         public CompilerDetectorForm(string[] args)
         {
@@ -33,23 +54,7 @@ namespace UtilityCommon
             MainMenuStrip = menu;
             MsgWdw.ConnectTo(Messages);
 
-            Log.UserSubFolder = "CompilerDetector";
-            Log.UserFileName = "CompilerDetector.txt";
             Log.Initialize();
-
-            BaseInfo.MsgEvent += Show;
-            BaseMessaging.MsgEvent += Show;
-            InstalledPrograms.MsgEvent += Show;
-            PyManager.MsgEvent += Show;
-            VisualStudioMasterMgr.MsgEvent += Show;
-            VisualStudioMgr.MsgEvent += Show;
-            VisualStudio20xxMgr.MsgEvent += Show;
-            IntelFortranClassicMgr.MsgEvent += Show;
-            IntelFortranIfxMgr.MsgEvent += Show;
-            GFortranMgr.MsgEvent += Show;
-            MatlabMgr.MsgEvent += Show;
-            ProductsList.MsgEvent += Show;
-            BaseDataTable.MsgEvent += Show;
 
             Shown += delegate { Run(); };
         }
@@ -57,7 +62,7 @@ namespace UtilityCommon
         /// <summary>
         /// Each message goes to the tree and to the log.
         /// </summary>
-        private void Show(object sender, MsgEventArgs args)
+        private static void ShowMessage(object sender, MsgEventArgs args)
         {
             MsgWdw.Add(sender, args);
             Log.Add(sender, args);
@@ -65,7 +70,7 @@ namespace UtilityCommon
 
         private void Run()
         {
-            Show(this, new MsgEventArgs(MsgCategory.Info, "Development tools installed on " + Environment.MachineName, true));
+            ShowMessage(this, new MsgEventArgs(MsgCategory.Info, "Development tools installed on " + Environment.MachineName, true));
             LoadCatalog();
 
             InstalledPrograms.AutoDetectPrograms();
@@ -88,7 +93,7 @@ namespace UtilityCommon
             }
             catch (Exception ex)
             {
-                Show(this, new MsgEventArgs(MsgCategory.Error, "Unable to save " + CompatibilityInfo.FILENAME + ". " + ex.Message));
+                ShowMessage(this, new MsgEventArgs(MsgCategory.Error, "Unable to save " + CompatibilityInfo.FILENAME + ". " + ex.Message));
             }
         }
 
@@ -105,7 +110,7 @@ namespace UtilityCommon
             }
             catch (Exception ex)
             {
-                Show(this, new MsgEventArgs(MsgCategory.Error, ex.Message));
+                ShowMessage(this, new MsgEventArgs(MsgCategory.Error, ex.Message));
             }
             try
             {
@@ -113,7 +118,7 @@ namespace UtilityCommon
             }
             catch (Exception ex)
             {
-                Show(this, new MsgEventArgs(MsgCategory.Error, ex.Message));
+                ShowMessage(this, new MsgEventArgs(MsgCategory.Error, ex.Message));
             }
         }
 
@@ -132,6 +137,7 @@ namespace UtilityCommon
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             Log.Cleanup();
+            MsgWdw.Disconnect();
             ExitCode = 0;
             base.OnFormClosed(e);
         }
