@@ -14,19 +14,86 @@ namespace CompilerDetector.Tests
         {
             CompilerDetectorForm.ExitCode = -1;
             string saved = Path.Combine(TestHost.NewFolder(), "messages.txt");
-            string[] lines;
-            using (CompilerDetectorForm form = TestHost.StartForm())
+            string[] lines = null;
+            TestHost.WithForm(form =>
             {
                 lines = TestHost.Lines(form);
                 MsgWdw.Save(saved, false);
-                form.Close();
-            }
+            });
             Assert.StartsWith("Development tools installed on", lines[0]);
             Assert.Contains(lines[0], File.ReadAllText(saved));
             string log = Path.Combine(SpecialFolders.GetFolderPath(SpecialFolders.SpecialFolder.CommonApplicationData),
                 "CompilerDetector", "CompilerDetector.txt");
             Assert.Contains(lines[0], File.ReadAllText(log));
             Assert.Equal(0, CompilerDetectorForm.ExitCode);
+        }
+
+        [Fact]
+        public void BoldLineBecomesABookmarkAndF3ReachesTheRedLine()
+        {
+            TestHost.WithForm(form =>
+            {
+                BaseMessaging.ShowError("a red line");
+                TreeView tree = TestHost.Tree(form);
+                Assert.Contains(TestHost.Lines(form)[0], BookmarkMgr.GetNames().Cast<string>());
+
+                for (int i = 0; i < tree.Nodes.Count && tree.SelectedNode?.Text != "a red line"; i++)
+                {
+                    Raise(tree, "OnKeyUp", new KeyEventArgs(Keys.F3));
+                }
+                Assert.Equal("a red line", tree.SelectedNode.Text);
+            });
+        }
+
+        [Fact]
+        public void RightClickOnALinkedLineRunsItsActionOnce()
+        {
+            TestHost.WithForm(form =>
+            {
+                int link = ActionMgr.Register(new ActionWarn("the advice"));
+                BaseMessaging.ShowMsg(new MsgEventArgs(link, MsgCategory.Error, "a linked line"));
+                TreeNode node = TestHost.Tree(form).Nodes.Cast<TreeNode>().Last();
+
+                Assert.Equal(new[] { "Advice" }, RightClick(form, node));
+                Assert.Equal(-1, node.Tag);
+                Assert.Empty(RightClick(form, node));
+            });
+        }
+
+        /// <summary>
+        /// Right-clicks the node and closes the boxes the action shows; returns their titles.
+        /// </summary>
+        private static string[] RightClick(Form main, TreeNode node)
+        {
+            var shown = new System.Collections.Generic.List<string>();
+            using (Timer timer = new Timer { Interval = 100 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != main).ToArray())
+                    {
+                        shown.Add(box.Text);
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                Raise(node.TreeView, "OnNodeMouseClick", new TreeNodeMouseClickEventArgs(node, MouseButtons.Right, 1, 0, 0));
+            }
+            return shown.ToArray();
+        }
+
+        private static void Raise(Control control, string method, EventArgs args)
+        {
+            control.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic,
+                null, new[] { args.GetType() }, null).Invoke(control, new object[] { args });
+        }
+
+        [Fact]
+        public void LogLinesStartWithTheTimeStamp()
+        {
+            CTimeStamp stamp = new CTimeStamp(CTimeStamp.TSLEGACYLOGFORMAT);
+            stamp.Update();
+            Assert.Matches(@"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}$", stamp.Get());
         }
 
         [Fact]

@@ -51,16 +51,30 @@ namespace CompilerDetector.Tests
         }
 
         /// <summary>
+        /// Runs the form, hands it to the test, and closes it even when the test fails.
+        /// </summary>
+        public static void WithForm(Action<CompilerDetectorForm> test)
+        {
+            CompilerDetectorForm form = StartForm();
+            try
+            {
+                test(form);
+            }
+            finally
+            {
+                form.Close();
+                form.Dispose();
+            }
+        }
+
+        /// <summary>
         /// Runs the form and closes it; returns the report's lines.
         /// </summary>
         public static string[] RunReport()
         {
-            using (CompilerDetectorForm form = StartForm())
-            {
-                string[] lines = Lines(form);
-                form.Close();
-                return lines;
-            }
+            string[] lines = null;
+            WithForm(form => lines = Lines(form));
+            return lines;
         }
 
         public static void SetValue(string keyPath, string name, object value)
