@@ -77,6 +77,23 @@ namespace CompilerDetector.Tests
             return lines;
         }
 
+        /// <summary>
+        /// Runs the action with stubs/ (the py and powershell stand-ins) first on PATH.
+        /// </summary>
+        public static void WithStubs(Action action)
+        {
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", StubsFolder + Path.PathSeparator + path);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
         public static void SetValue(string keyPath, string name, object value)
         {
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(keyPath))
