@@ -30,8 +30,8 @@ namespace UtilityCommon
     }
 
     //Email
-    private static readonly string SALES_URL = @"sales@vendor.example";
-    private static readonly string SUPPORT_URL = @"support@vendor.example";
+    private const string SALES_URL = @"sales@vendor.example";
+    private const string SUPPORT_URL = @"support@vendor.example";
 
     //MyCenter
     private static readonly string MYCENTRE_URL = @"MyCentre";
