@@ -37,7 +37,7 @@ namespace UtilityCommon
         /// </summary>
         public override string EmtdcFolderName
         {
-            get { return "gf132_x86"; }
+            get { return "gf132"; }
         }
     }
 }
