@@ -446,7 +446,8 @@ namespace UtilityCommon
         }
 
         /// <summary>
-        /// Uses an ordinal string comparison, not a numeric one, so "8.1" sorts after "13.2".
+        /// Compares version numbers, so 13.2 counts as newer than 8.1; a MinVersion that is not a
+        /// version answers false.
         /// </summary>
         public static bool IsInstalledOrBetter(string MinVersion)
         {
@@ -468,7 +469,7 @@ namespace UtilityCommon
 
                     if (ver != null)
                     {
-                        if (string.Compare(ver.VersionName, MinVersion) >= 0)
+                        if (ver.VersionNumber.CompareTo(new System.Version(MinVersion)) >= 0)
                         {
                             if (ver.IsInstalled)
                             {
