@@ -381,9 +381,9 @@ namespace UtilityCommon
         /// <returns>bool</returns>
         public static bool IsReleaseInstalled(string ReleaseName, eTarget TargetSize)
         {
-            // Any adds the 64-bit list as a second chance when no 32-bit entry matches. This reads
-            // Instance directly, so it throws if no MatlabMgr has been built.
-            if (!string.IsNullOrEmpty(ReleaseName))
+            // Any adds the 64-bit list as a second chance when no 32-bit entry matches. Without a
+            // MatlabMgr nothing was detected, so the answer is false.
+            if (!string.IsNullOrEmpty(ReleaseName) && Instance != null)
             {
                 if (TargetSize == eTarget.x86 || TargetSize == eTarget.Any)
                 {
@@ -458,7 +458,7 @@ namespace UtilityCommon
         /// <returns>bool</returns>
         public static bool IsVersionInstalled(string VersionName, eTarget TargetSize)
         {
-            if (!string.IsNullOrEmpty(VersionName))
+            if (!string.IsNullOrEmpty(VersionName) && Instance != null)
             {
                 if (TargetSize == eTarget.x86 || TargetSize == eTarget.Any)
                 {
