@@ -614,6 +614,15 @@ namespace UtilityCommon
             }
         }
 
+        /// <summary>
+        /// The report line of this version: its name and Home folder, then its conflicts.
+        /// </summary>
+        public override void Display()
+        {
+            ShowInfo(string.Format("{0}{0}{1}: {2}", Tab1, SelectionName, InstallDir));
+            base.Display();
+        }
+
         public virtual string EmtdcFolderName
         {
             get
