@@ -31,16 +31,21 @@ namespace UtilityCommon
 
         public string FamilyOID { get { return MatlabReleases.GetOID(ReleaseName, TargetSize); } }
         public string OID { get { return FamilyOID ?? OID_Estimated; } }
-        public string OID_Estimated { get { return string.Format("{0}_{1}", ReleaseName, TargetSize.ToEnumName()); } }
+        public string OID_Estimated { get { return string.Format("{0}_{1}", Name, TargetSize.ToEnumName()); } }
+
+        /// <summary>
+        /// The release name, or the version for a release the catalog does not list.
+        /// </summary>
+        private string Name { get { return ReleaseName.Length > 0 ? ReleaseName : VersionName; } }
 
         public string OfficialDisplayName
         {
-            get { return string.Format("MATLAB {0} ({1}-bit)", ReleaseName, Is64Bit ? 64 : 32); }
+            get { return string.Format("MATLAB {0} ({1}-bit)", Name, Is64Bit ? 64 : 32); }
         }
 
         public string DllSortKey
         {
-            get { return string.Format("Matlab {0}", Version.ListName); }
+            get { return string.Format("Matlab {0}_{1}", Version.ListName, TargetSize.ToEnumName()); }
         }
 
         private string Platform { get { return Is64Bit ? "win64" : "win32"; } }

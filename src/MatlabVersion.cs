@@ -14,7 +14,8 @@ namespace UtilityCommon
         public bool IsValid { get { return Value != null; } }
 
         /// <summary>
-        /// The sorted-list key: zero-padded so that text order is version order ("009.010_x64").
+        /// The key in the list of its target: zero-padded so that text order is version order
+        /// ("009.010"); a third part is kept, so 8.5.1 is not taken for 8.5 ("008.005.001").
         /// </summary>
         public string ListName
         {
@@ -24,7 +25,8 @@ namespace UtilityCommon
                 {
                     return "";
                 }
-                return string.Format("{0:D3}.{1:D3}_{2}", Value.Major, Value.Minor, TargetSize.ToEnumName());
+                string name = string.Format("{0:D3}.{1:D3}", Value.Major, Value.Minor);
+                return Value.Build < 0 ? name : string.Format("{0}.{1:D3}", name, Value.Build);
             }
         }
 
