@@ -420,9 +420,8 @@ namespace UtilityCommon
             {
                 // the bitness is stored in the last segment of the version
                 int bitByte = bIs32Bit ? 32 : 64;
-                 // Build is -1 when Name has no revision, such as 9.x, and the Version constructor
-                 // then throws.
-                 return new Version(this.VersionNumber.Major, this.VersionNumber.Minor, this.VersionNumber.Build, bitByte);
+                 // Build is -1 when Name has no revision, such as 9.x; it then counts as 0.
+                 return new Version(this.VersionNumber.Major, this.VersionNumber.Minor, Math.Max(this.VersionNumber.Build, 0), bitByte);
 
             }
         }
