@@ -167,7 +167,7 @@ namespace UtilityCommon
                 }
             }
 
-        public override bool IsSupportedByV5 => true;
+        public override bool IsSupportedByV5 => this.VersionNumber >= MIN_SUPPORTED_BY_V5;
 
         public override string EmtdcFolderName => "if12";
         }
