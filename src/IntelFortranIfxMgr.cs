@@ -68,22 +68,26 @@ namespace UtilityCommon
                     string[] sortedSubKeys = Strings.SortByVersionOrder(subKeys);
                     foreach (string key in sortedSubKeys)
                     {
-                        IntelFortranIfxInfo vItem = new IntelFortranIfxInfo();
-                        if (vItem.Initialize(RegKey, key))
+                        try
                         {
-                            vItem.Detect();
-                            //====================================================
-                            try
+                            IntelFortranIfxInfo vItem = new IntelFortranIfxInfo();
+                            if (vItem.Initialize(RegKey, key))
                             {
-                                ShowInfo(Msgs, Tab2 + vItem.sVersion4);
-                                object oItem = vItem;
-                                // The SortedList key is a Version, so enumeration in the other
-                                // methods runs from oldest to newest.
-                                Versions.Add(vItem.FmSortKey, oItem);
-                            }
-                            catch { }
+                                vItem.Detect();
+                                //====================================================
+                                try
+                                {
+                                    ShowInfo(Msgs, Tab2 + vItem.sVersion4);
+                                    object oItem = vItem;
+                                    // The SortedList key is a Version, so enumeration in the other
+                                    // methods runs from oldest to newest.
+                                    Versions.Add(vItem.FmSortKey, oItem);
+                                }
+                                catch { }
 
+                            }
                         }
+                        catch { }
                     }
                 }
             }
