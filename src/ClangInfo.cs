@@ -102,7 +102,7 @@ namespace UtilityCommon
                     // InstallDir is set even when no version can be read, while IsValid stays
                     // false.
                     InstallDir = file.DirectoryName;
-                    if (FileVersion != null)
+                    if (FileVersion > new Version(0, 0, 0, 0))
                     {
                         // The OID depends only on the version, so two clang binaries with the same
                         // file version share one cache entry.

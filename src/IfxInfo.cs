@@ -80,7 +80,7 @@ namespace UtilityCommon
                     bExists = true;
                     FileSize = file.Length;
                     FileVersion = FileProperties.Version4(FileName);
-                    if (FileVersion != null)
+                    if (FileVersion > new Version(0, 0, 0, 0))
                     {
                         OID = string.Format("ifx_{0}", FileVersion);
                         DisplayName = string.Format("Ifx.exe {0}", FileVersion);
