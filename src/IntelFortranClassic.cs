@@ -111,7 +111,7 @@ namespace UtilityCommon
 		/// </summary>
 		public bool IsInstalled {get{return nRegValues >= 2;}}
 		public string OID { get { return string.Format("{0}_{1}", VersionName, Target); } }
-		public string FamilyOID {get; set;}
+		public string FamilyOID {get {return IntelReleases.GetIntelFamilyOID(VersionNumber, Target);}}
 		public void SetDllSortKey(IntelVersion iv)
 		{
 			System.Text.StringBuilder sb = new System.Text.StringBuilder();

@@ -111,7 +111,7 @@ namespace UtilityCommon
             }
         }
 
-        public string FamilyOID { get; set; }
+        public string FamilyOID { get { return IntelReleases.GetIntelFamilyOID(vVersion3, eTarget.x64); } }
 
         public string GetDllSortKey()
         {
