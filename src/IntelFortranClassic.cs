@@ -54,7 +54,6 @@ namespace UtilityCommon
 		protected string[] LIB_Expected;
 		protected string[] PATH_Expected;
 		protected string Ifort_Expected;
-		private ConflictList Conflicts;
 		private string[] IfortExe;
 		private string[] IfortVarsBat;
 		private string[] SetvarsIfortBatFiles;

@@ -73,7 +73,6 @@ namespace UtilityCommon
         public Version vVersion4 { get; private set; } = null;
         public Version FmSortKey { get { return vVersion4; } }
 
-        private ConflictList Conflicts;
         private bool IsValid = false;
 
         public bool IsInstalled
