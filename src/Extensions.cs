@@ -1046,8 +1046,8 @@ namespace UtilityCommon
 		#endregion
 		#region PPE_RegPath
 		/// <summary>
-		/// Returns the Intel Fortran setup key for a PPE edition. VS2012PPE and VS2017PPE, like
-		/// every non-PPE value, return null, because no Intel path is defined for them.
+		/// Returns the Intel Fortran setup key for a PPE edition. VS2017PPE, like every non-PPE
+		/// value, returns null, because no Intel path is defined for it.
 		/// </summary>
 		public static string PPE_RegPath(this eVSVersion vsversion)
 		{
@@ -1064,6 +1064,10 @@ namespace UtilityCommon
 			else if (vsversion == eVSVersion.VS2010PPE)
 			{
 				strReturn = VS2010PPE_Intel_Path;
+			}
+			else if (vsversion == eVSVersion.VS2012PPE)
+			{
+				strReturn = VS2012PPE_Intel_Path;
 			}
 			else if (vsversion == eVSVersion.VS2013PPE)
 			{
@@ -2161,6 +2165,7 @@ namespace UtilityCommon
 
 		private static readonly string VS2012_VS_Path = @"SOFTWARE\Microsoft\VisualStudio\11.0\Setup\VS";
 		private static readonly string VS2012_VC_Path = @"SOFTWARE\Microsoft\VisualStudio\11.0\Setup\VC";
+		private static readonly string VS2012PPE_Intel_Path = @"SOFTWARE\Microsoft\VisualStudio\11.0\Setup\Intel Fortran";
 
 		private static readonly string VS2013_VS_Path = @"SOFTWARE\Microsoft\VisualStudio\12.0\Setup\VS";
 		private static readonly string VS2013_VC_Path = @"SOFTWARE\Microsoft\VisualStudio\12.0\Setup\VC";
