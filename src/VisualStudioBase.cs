@@ -153,8 +153,6 @@ namespace UtilityCommon
 		protected int nRegAndEnvValuesExist = 0;
 		protected bool IsVersionValid = false;
 
-		protected ConflictList Conflicts;
-
 		// Methods
 		// This class is abstract they must implement.
 		protected abstract void SetSearchKeys();
