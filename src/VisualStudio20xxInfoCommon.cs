@@ -924,13 +924,11 @@ namespace UtilityCommon
                         for (i = 0; i < length; i++)
                         {
                             // The first segment starting with "20", or exactly "18", is taken as
-                            // the year, and the segment after it as the edition. If the year is
-                            // the last segment, indexing past the end throws and is swallowed by
-                            // the catch.
+                            // the year, and the segment after it, if any, as the edition.
                             if (Segments[i].StartsWith("20"))
                             {
                                 Year = Segments[i];
-                                if (i + 1 <= length)
+                                if (i + 1 < length)
                                 {
                                     Edition = Segments[i + 1];
                                 }
@@ -943,7 +941,7 @@ namespace UtilityCommon
                             else if (string.Compare(Segments[i], "18") == 0)
                             {
                                 Year = Segments[i];
-                                if (i + 1 <= length)
+                                if (i + 1 < length)
                                 {
                                     Edition = Segments[i + 1];
                                 }
@@ -997,11 +995,12 @@ namespace UtilityCommon
 
             if (!string.IsNullOrEmpty(ApplicationName))
             {
-                // A "20" at position 0 is not used. The year is the four characters starting at
-                // the match and is kept only when it is 2017 or later.
+                // A "20" at position 0 is not used, nor one without four characters from it. The
+                // year is the four characters starting at the match and is kept only when it is
+                // 2017 or later.
                 int n = ApplicationName.IndexOf("20");
                 int Year1 = 0;
-                if (n > 0)
+                if (n > 0 && n + 4 <= ApplicationName.Length)
                 {
                     if (int.TryParse(ApplicationName.Substring(n, 4), out Year1))
                     {
