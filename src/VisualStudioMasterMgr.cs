@@ -113,12 +113,12 @@ namespace UtilityCommon
             {
                 foreach (MsgEventArgs args in this.mgr1.Msgs) ShowMsg(args);
             }
+            this.mgr1.Display();
+
             if (this.mgr2.Msgs != null)
             {
                 foreach (MsgEventArgs args in this.mgr2.Msgs) ShowMsg(args);
             }
-
-            this.mgr1.Display();
             this.mgr2.Display();
         }
         #endregion
