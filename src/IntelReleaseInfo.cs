@@ -297,9 +297,8 @@ namespace UtilityCommon
                 }
             }
 
-            // This check tests the release target again, not the Matlab target, so an 'Any'
-            // release target is already rejected above and this branch never throws.
-            if (_Target == eTarget.Any)
+            // The Matlab target must name a concrete architecture too.
+            if (_TargetML == eTarget.Any)
             {
                 throw new Exception("Specified Matlab target 'Any' is invalid. ");
             }

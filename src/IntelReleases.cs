@@ -186,8 +186,12 @@ namespace UtilityCommon
                                         if (comp_item != null)
                                         {
                                             XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_TYPE_ATTRIBUTE, VSInfo.type);
+                                            XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_OID_ATTRIBUTE, VSInfo.OID);
                                             XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_NAME_ATTRIBUTE, VSInfo.VSVersion.DisplayName());
+                                            XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_MINVER_ATTRIBUTE, VSInfo.MinVer);
+                                            XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_MAXVER_ATTRIBUTE, VSInfo.MaxVer);
                                             XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_EMTDC_ATTRIBUTE, VSInfo.EmtdcFolder);
+                                            XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_BATCH_FILE_ARGS, VSInfo.BatchFileArgs);
                                         }
                                     }
                                 }
@@ -276,20 +280,24 @@ namespace UtilityCommon
                                     if (comp_item != null)
                                     {
                                         XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_TYPE_ATTRIBUTE, VSInfo.type);
+                                        XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_OID_ATTRIBUTE, VSInfo.OID);
                                         XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_NAME_ATTRIBUTE, VSInfo.VSVersion.DisplayName());
+                                        XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_MINVER_ATTRIBUTE, VSInfo.MinVer);
+                                        XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_MAXVER_ATTRIBUTE, VSInfo.MaxVer);
                                         XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_EMTDC_ATTRIBUTE, VSInfo.EmtdcFolder);
+                                        XmlHelper.UpdateAttribute(comp_item, IntelReleaseXml.CCOMPILER_BATCH_FILE_ARGS, VSInfo.BatchFileArgs);
                                     }
                                 }
                             }
                             nAdded++;
                         }
                     }
-                    // This check sits inside the loop, so it throws as soon as the first entry is
-                    // null or yields no node, and later entries are never written.
-                    if (nAdded == 0)
-                    {
-                        throw new Exception("No Intel release items saved. ");
-                    }
+                }
+                // Checked after the loop, so null entries are skipped and only a list with no
+                // written entry fails.
+                if (nAdded == 0)
+                {
+                    throw new Exception("No Intel release items saved. ");
                 }
             }
             catch (Exception ex)
