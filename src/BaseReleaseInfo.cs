@@ -64,7 +64,10 @@ namespace UtilityCommon
                 && Shorten(version, MaxVer).CompareTo(MaxVer) <= 0;
         }
 
-        private static Version Shorten(Version version, Version bound)
+        /// <summary>
+        /// The version cut to the parts of the bound, for comparing the two.
+        /// </summary>
+        internal static Version Shorten(Version version, Version bound)
         {
             int build = Math.Max(version.Build, 0);
             int revision = Math.Max(version.Revision, 0);

@@ -22,11 +22,12 @@ namespace UtilityCommon
 
         /// <summary>
         /// Sets the attribute, adding it if missing; with bOnlyIfMissing an existing value is kept.
-        /// A null node is ignored.
+        /// A null node or value is ignored, so an attribute read back as missing is written as
+        /// missing.
         /// </summary>
         public static void UpdateAttribute(XmlNode node, string name, string value, bool bOnlyIfMissing = false)
         {
-            if (node == null)
+            if (node == null || value == null)
             {
                 return;
             }
@@ -40,7 +41,7 @@ namespace UtilityCommon
             {
                 return;
             }
-            attribute.Value = value ?? "";
+            attribute.Value = value;
         }
 
         /// <summary>
