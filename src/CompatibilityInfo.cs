@@ -72,7 +72,7 @@ namespace UtilityCommon
                     DetectedVisualStudioDataRow vs = new DetectedVisualStudioDataRow(vsRow);
                     foreach (VisualStudioReleaseInfo listed in release.VStudioVersions)
                     {
-                        if (vs.IsCompatibleVersion(listed.OID) && vs.IsCompatibleVersion(listed.vMinVer, listed.vMaxVer))
+                        if (vs.IsCompatibleVersion(listed.OID))
                         {
                             compatibleVisualStudios.AddRow(vs, compiler.OID, listed.EmtdcFolder,
                                 CompatibleVisualStudioValueDefaults.IntegrationSnippet, compiler.AbsBatchFile, listed.BatchFileArgs);
@@ -98,12 +98,13 @@ namespace UtilityCommon
         }
 
         /// <summary>
-        /// Writes the tables to Compatibility_Info.xml in the products list folder.
+        /// Writes the tables, with their keys and relations, to Compatibility_Info.xml in the
+        /// products list folder.
         /// </summary>
         public static void Save(DataSet set)
         {
             Directory.CreateDirectory(ProductsList.FolderName);
-            set.WriteXml(Path.Combine(ProductsList.FolderName, FILENAME));
+            set.WriteXml(Path.Combine(ProductsList.FolderName, FILENAME), XmlWriteMode.WriteSchema);
         }
     }
 }

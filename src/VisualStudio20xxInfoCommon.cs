@@ -1163,7 +1163,9 @@ namespace UtilityCommon
 
         public string       GetOID(eTarget target)
         {
-            string oid = string.Format("{0}{1}", VS_Version.ToOIDPrefix(), target.ToEnumName());
+            // Enterprise shares its family with Professional, so its OID names the edition.
+            string edition = string.Compare(Edition, ENTERPRISE_EDITION, true) == 0 ? "Ent" : "";
+            string oid = string.Format("{0}{1}{2}", VS_Version.ToOIDPrefix(), edition, target.ToEnumName());
             return oid;
         }
 

@@ -15,7 +15,7 @@ namespace CompilerDetector.Tests
         /// A GFortran install as its installer leaves it: the version key with its values and the
         /// Home folder with x64\bin\gfortran.exe and the Gf..vars.bat file. Returns Home.
         /// </summary>
-        private static string SeedGFortran(string version, string batchFile)
+        internal static string SeedGFortran(string version, string batchFile)
         {
             string home = TestHost.NewFolder();
             TestHost.Touch(home, "x64", "bin", "gfortran.exe");
@@ -34,7 +34,7 @@ namespace CompilerDetector.Tests
         /// A 64-bit MATLAB install: MATLABROOT under its version key, and the root with its bin and
         /// extern lib folders. Returns the root.
         /// </summary>
-        private static string SeedMatlab(string version)
+        internal static string SeedMatlab(string version)
         {
             string root = TestHost.NewFolder();
             Directory.CreateDirectory(Path.Combine(root, "bin", "win64"));

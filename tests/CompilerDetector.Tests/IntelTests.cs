@@ -201,7 +201,7 @@ namespace CompilerDetector.Tests
                 + "<ccompilers><ccompiler type='clang' name='clang'/></ccompilers></fcompiler>", type, oid, range, target);
         }
 
-        private static void SeedIfx(string version, string productDir)
+        internal static void SeedIfx(string version, string productDir)
         {
             Version v = Version.Parse(version);
             TestHost.SetValue(IfxKey + @"\" + version, "Major Version", v.Major);
@@ -214,7 +214,7 @@ namespace CompilerDetector.Tests
         /// <summary>
         /// A tiny program whose file version FileVersionInfo reads, as it reads a real ifx.exe.
         /// </summary>
-        private static void WriteExe(string file, string fileVersion)
+        internal static void WriteExe(string file, string fileVersion)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             CompilerParameters options = new CompilerParameters { GenerateExecutable = true, OutputAssembly = file };

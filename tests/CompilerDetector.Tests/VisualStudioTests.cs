@@ -12,10 +12,11 @@ namespace CompilerDetector.Tests
     public class VisualStudioTests
     {
         private const string SetupKey = @"SOFTWARE\Microsoft\VisualStudio\";
-        private const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\";
+        internal const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\";
         private const string Vs2013Uninstall = UninstallKey + "{9c593464-7f2f-37c2-89f1-8ae5fb1f4e8d}";
         private const string HexID = "5f3e9a21";
-        private const string Vs2019Key = @"SOFTWARE\Microsoft\VisualStudio_" + HexID;
+        internal const string VsKey = @"SOFTWARE\Microsoft\VisualStudio_";
+        private const string Vs2019Key = VsKey + HexID;
 
         /// <summary>
         /// A VS 2002-2015 install as its setup leaves it: Setup\VS ProductDir and VS7CommonDir,
@@ -47,23 +48,23 @@ namespace CompilerDetector.Tests
         /// vsdevcmd.bat but no vcvars32.bat, its uninstall version and its private registry file
         /// under localAppData.
         /// </summary>
-        private static void SeedVs2019(string localAppData)
+        internal static void SeedVs2019(string localAppData, string edition = "Professional", string hexID = HexID)
         {
             string root = TestHost.NewFolder();
-            string install = root + @"\2019\Professional";
-            Directory.CreateDirectory(Path.Combine(root, "2019", "Professional"));
+            string install = root + @"\2019\" + edition;
+            Directory.CreateDirectory(Path.Combine(root, "2019", edition));
             string msvc = Path.Combine(install, "VC", "Tools", "MSVC", "14.29.30133");
             TestHost.Touch(msvc, "bin", "Hostx64", "x64", "cl.exe");
             TestHost.Touch(msvc, "lib", "x64", "libcmt.lib");
             TestHost.Touch(install, "VC", "Auxiliary", "Build", "vcvars64.bat");
             TestHost.Touch(install, "Common7", "Tools", "vsdevcmd.bat");
-            TestHost.SetValue(Vs2019Key + @"\Capabilities", "ApplicationDescription", "@" + install + @"\Common7\IDE\devenv.exe,-1004");
-            TestHost.SetValue(Vs2019Key + @"\Capabilities", "ApplicationName", "Microsoft Visual Studio Professional 2019");
-            TestHost.SetValue(UninstallKey + HexID, "DisplayVersion", "16.11.5");
-            TestHost.Touch(localAppData, "Microsoft", "VisualStudio", "16.0_" + HexID, "privateregistry.bin");
+            TestHost.SetValue(VsKey + hexID + @"\Capabilities", "ApplicationDescription", "@" + install + @"\Common7\IDE\devenv.exe,-1004");
+            TestHost.SetValue(VsKey + hexID + @"\Capabilities", "ApplicationName", "Microsoft Visual Studio " + edition + " 2019");
+            TestHost.SetValue(UninstallKey + hexID, "DisplayVersion", "16.11.5");
+            TestHost.Touch(localAppData, "Microsoft", "VisualStudio", "16.0_" + hexID, "privateregistry.bin");
         }
 
-        private static void DeleteVs2019()
+        internal static void DeleteVs2019()
         {
             TestHost.DeleteKey(Vs2019Key);
             TestHost.DeleteKey(UninstallKey + HexID);
@@ -72,7 +73,7 @@ namespace CompilerDetector.Tests
         /// <summary>
         /// Mono takes LocalApplicationData from XDG_DATA_HOME at each call.
         /// </summary>
-        private static string UseLocalAppData(string folder)
+        internal static string UseLocalAppData(string folder)
         {
             string old = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", folder);
