@@ -30,11 +30,7 @@ namespace CompilerDetector.Tests
         [Fact]
         public void ShippedCatalogLoadsAtStartAndAnswersTheLookups()
         {
-            // The message window keeps the first tree it was connected to, and a closed form does
-            // not let go of it: without this a second form in the test process shows no lines.
-            MsgWdw.Disconnect();
             string[] lines = TestHost.RunReport();
-            MsgWdw.Disconnect();
 
             Assert.StartsWith("Development tools installed on", lines[0]);
             Assert.Contains(lines, l => l.StartsWith("Detected Intel Fortran Classic"));

@@ -63,7 +63,7 @@ namespace CompilerDetector.Tests
         /// <summary>
         /// Right-clicks the node and closes the boxes the action shows; returns their titles.
         /// </summary>
-        private static string[] RightClick(Form main, TreeNode node)
+        internal static string[] RightClick(Form main, TreeNode node)
         {
             var shown = new System.Collections.Generic.List<string>();
             using (Timer timer = new Timer { Interval = 100 })

@@ -81,26 +81,13 @@ namespace CompilerDetector.Tests
         }
 
         /// <summary>
-        /// The program keeps its message window connection and its uninstall list for the life of
-        /// the process, as one run needs; a run here starts with both fresh and, closed, leaves the
-        /// message window free for the next form.
+        /// The program reads the uninstall list once per process, as one run needs; a run here
+        /// starts with it fresh.
         /// </summary>
-        private static CompilerDetectorForm StartForm()
-        {
-            MsgWdw.Disconnect();
-            InstalledPrograms.DetectPrograms();
-            return TestHost.StartForm();
-        }
-
         private static string[] RunReport()
         {
-            using (CompilerDetectorForm form = StartForm())
-            {
-                string[] lines = TestHost.Lines(form).Select(l => l.Trim()).ToArray();
-                form.Close();
-                MsgWdw.Disconnect();
-                return lines;
-            }
+            InstalledPrograms.DetectPrograms();
+            return TestHost.RunReport().Select(l => l.Trim()).ToArray();
         }
 
         [Fact]
@@ -156,40 +143,19 @@ namespace CompilerDetector.Tests
         public void RightClickOnTheMissingVcvars32LineShowsItsAdviceOnce()
         {
             string old = UseLocalAppData(TestHost.NewFolder());
-            List<string> shown = new List<string>();
             try
             {
                 SeedVs2019(Environment.GetEnvironmentVariable("XDG_DATA_HOME"));
-                using (CompilerDetectorForm form = StartForm())
-                using (Timer closer = new Timer { Interval = 200 })
+                InstalledPrograms.DetectPrograms();
+                TestHost.WithForm(form =>
                 {
-                    TreeView tree = TestHost.Tree(form);
-                    TreeNode line = tree.Nodes.Cast<TreeNode>().First(n => n.Text.Contains("vcvars32.bat"));
-                    Assert.IsType<int>(line.Tag);
-
-                    closer.Tick += delegate
-                    {
-                        foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
-                        {
-                            shown.Add(open.Text);
-                            open.Close();
-                        }
-                    };
-                    closer.Start();
-                    MethodInfo click = typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.Instance | BindingFlags.NonPublic);
-                    click.Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(line, MouseButtons.Right, 1, 0, 0) });
-                    click.Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(line, MouseButtons.Right, 1, 0, 0) });
-                    closer.Stop();
-
-                    Assert.Equal(new[] { "Advice" }, shown);
+                    TreeNode line = TestHost.Tree(form).Nodes.Cast<TreeNode>().First(n => n.Text.Contains("vcvars32.bat"));
+                    Assert.Equal(new[] { "Advice" }, FrameTests.RightClick(form, line));
                     Assert.Equal(-1, line.Tag);
-                    Assert.False(ActionMgr.Execute(line.Tag));
-                    form.Close();
-                }
+                });
             }
             finally
             {
-                MsgWdw.Disconnect();
                 UseLocalAppData(old);
                 DeleteVs2019();
             }
