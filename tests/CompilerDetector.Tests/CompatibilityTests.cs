@@ -10,21 +10,13 @@ namespace CompilerDetector.Tests
 {
     public class CompatibilityTests
     {
-        private const string ClassicKey = @"SOFTWARE\Intel\Compilers\Fortran\191.166";
-
         /// <summary>
         /// An ifort 19.1 x64, an ifx 2024 with clang 17 beside it, GFortran 8.1 x64, VS 2019
         /// Professional and MATLAB R2018a x64.
         /// </summary>
         private static void SeedAll(string localAppData)
         {
-            string ifort = Path.Combine(TestHost.NewFolder(), "compilers_and_libraries_2020.0.166", "windows");
-            TestHost.SetValue(ClassicKey, "Major Version", "19");
-            TestHost.SetValue(ClassicKey, "Minor Version", "1");
-            TestHost.SetValue(ClassicKey, "ProductDir", ifort);
-            TestHost.SetValue(ClassicKey + @"\EM64T_NATIVE", "DisplayString", "Intel(R) Visual Fortran Compiler 19.1.0.166 [Intel(R) 64]");
-            TestHost.Touch(ifort, "bin", "intel64", "ifort.exe");
-            TestHost.Touch(ifort, "bin", "ifortvars.bat");
+            IntelTests.SeedClassic191(TestHost.NewFolder());
             string ifx = Path.Combine(TestHost.NewFolder(), "oneAPI", "compiler", "2024.0.0", "windows");
             IntelTests.SeedIfx("2024.0.0", ifx);
             IntelTests.WriteExe(Path.Combine(ifx, "bin", "ifx.exe"), "2024.0.0.0");
@@ -73,7 +65,7 @@ namespace CompilerDetector.Tests
             {
                 VisualStudioTests.UseLocalAppData(old);
                 VisualStudioTests.DeleteVs2019();
-                foreach (string key in new[] { ClassicKey, @"SOFTWARE\Intel", @"SOFTWARE\PRIVIREN", @"SOFTWARE\MathWorks" })
+                foreach (string key in new[] { @"SOFTWARE\Intel", @"SOFTWARE\PRIVIREN", @"SOFTWARE\MathWorks" })
                 {
                     TestHost.DeleteKey(key);
                 }

@@ -20,13 +20,7 @@ namespace CompilerDetector.Tests
             try
             {
                 string files = TestHost.NewFolder();
-                string p191 = Path.Combine(files, "compilers_and_libraries_2020.0.166", "windows");
-                TestHost.SetValue(ClassicKey + @"\191.166", "Major Version", "19");
-                TestHost.SetValue(ClassicKey + @"\191.166", "Minor Version", "1");
-                TestHost.SetValue(ClassicKey + @"\191.166", "ProductDir", p191);
-                TestHost.SetValue(ClassicKey + @"\191.166\EM64T_NATIVE", "DisplayString", "Intel(R) Visual Fortran Compiler 19.1.0.166 [Intel(R) 64]");
-                TestHost.Touch(p191, "bin", "intel64", "ifort.exe");
-                TestHost.Touch(p191, "bin", "ifortvars.bat");
+                SeedClassic191(files);
                 // 11.x reads its build from the folder after "11.1", split on backslashes as on Windows.
                 TestHost.SetValue(ClassicKey + @"\111.067", "Major Version", "11");
                 TestHost.SetValue(ClassicKey + @"\111.067", "Minor Version", "1");
@@ -199,6 +193,21 @@ namespace CompilerDetector.Tests
         {
             return string.Format("<fcompiler type='{0}' OID='{1}' range='{2}' target='{3}'>"
                 + "<ccompilers><ccompiler type='clang' name='clang'/></ccompilers></fcompiler>", type, oid, range, target);
+        }
+
+        /// <summary>
+        /// An ifort 19.1 (191.166) under the folder: its registry key with the EM64T_NATIVE
+        /// display string, ifort.exe in bin\intel64 and ifortvars.bat in bin.
+        /// </summary>
+        internal static void SeedClassic191(string folder)
+        {
+            string p191 = Path.Combine(folder, "compilers_and_libraries_2020.0.166", "windows");
+            TestHost.SetValue(ClassicKey + @"\191.166", "Major Version", "19");
+            TestHost.SetValue(ClassicKey + @"\191.166", "Minor Version", "1");
+            TestHost.SetValue(ClassicKey + @"\191.166", "ProductDir", p191);
+            TestHost.SetValue(ClassicKey + @"\191.166\EM64T_NATIVE", "DisplayString", "Intel(R) Visual Fortran Compiler 19.1.0.166 [Intel(R) 64]");
+            TestHost.Touch(p191, "bin", "intel64", "ifort.exe");
+            TestHost.Touch(p191, "bin", "ifortvars.bat");
         }
 
         internal static void SeedIfx(string version, string productDir)
