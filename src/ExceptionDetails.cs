@@ -1961,7 +1961,8 @@ namespace UtilityCommon
                         // (this function is invoked as part of an error handler).
                     }
 
-                    // The fallback lines are written only when the full report could not be built.
+                    // The fallback lines are written only when the full report could not be built;
+                    // the full report already holds the inner chain.
                     if (!made_db_exception)
                     {
                         sb.AppendLine(Tab1 + "Type: " + e.GetType());
@@ -1973,9 +1974,9 @@ namespace UtilityCommon
                         {
                             StackTrace(ref sb, e.StackTrace);
                         }
+                        sb.AppendLine(" ");
+                        sb.Append(Inner(e.InnerException));
                     }
-                    sb.AppendLine(" ");
-                    sb.Append(Inner(e.InnerException));
                 }
             }
             catch
@@ -2029,9 +2030,9 @@ namespace UtilityCommon
                         {
                             StackTrace(ref sb, e.StackTrace);
                         }
+                        sb.AppendLine(" ");
+                        sb.Append(Inner(e.InnerException));
                     }
-                    sb.AppendLine(" ");
-                    sb.Append(Inner(e.InnerException));
                 }
             }
             catch
@@ -2379,6 +2380,14 @@ namespace UtilityCommon
         }
         private static void StackTrace(ref StringBuilder sb, string _StackTrace)
         {
+            if (ShowStackTrace && !string.IsNullOrEmpty(_StackTrace))
+            {
+                sb.AppendLine(Tab1 + "Stack Trace:");
+                foreach (string line in _StackTrace.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+                {
+                    sb.AppendLine(Tab2 + line.Trim());
+                }
+            }
         }
     }
 }

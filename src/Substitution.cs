@@ -74,11 +74,18 @@ namespace UtilityCommon
       }
 
       // Order matters here. Check for more specific ones first...
-      if (UnresolvedPath.Contains("ApplicationData"))
+      if (UnresolvedPath.Contains("LocalApplicationData"))
       {
-        // ApplicationData is tested before LocalApplicationData because the first is a substring
-        // of the second. So "LocalApplicationData\x" becomes "Local" followed by the roaming
-        // AppData path, not the local one. Moving the local check earlier changes that result.
+        // LocalApplicationData is tested before ApplicationData because the second is a substring
+        // of the first.
+        ResolvedPath = UnresolvedPath.Replace("LocalApplicationData", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
+      }
+      else if (UnresolvedPath.Contains("LOCALAPPDATA"))
+      {
+        ResolvedPath = UnresolvedPath.Replace("LOCALAPPDATA", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
+      }
+      else if (UnresolvedPath.Contains("ApplicationData"))
+      {
         ResolvedPath = UnresolvedPath.Replace("ApplicationData", Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
       }
       else if (UnresolvedPath.Contains("APPLICATIONDATA"))
@@ -92,14 +99,6 @@ namespace UtilityCommon
       else if (UnresolvedPath.Contains("COMMONAPPDATA"))
       {
         ResolvedPath = UnresolvedPath.Replace("COMMONAPPDATA", Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData));
-      }
-      else if (UnresolvedPath.Contains("LocalApplicationData"))
-      {
-        ResolvedPath = UnresolvedPath.Replace("LocalApplicationData", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
-      }
-      else if (UnresolvedPath.Contains("LOCALAPPDATA"))
-      {
-        ResolvedPath = UnresolvedPath.Replace("LOCALAPPDATA", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData));
       }
       else if (UnresolvedPath.Contains("CommonProgramFiles"))
       {

@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
+using UtilityCommon;
+using UtilityCommon.Advanced;
+using Xunit;
+
+namespace CompilerDetector.Tests
+{
+    public class ReportAndPathTests
+    {
+        static Exception ThrowWrapped()
+        {
+            try
+            {
+                throw new InvalidOperationException("outer failed", new FileNotFoundException("inner file missing"));
+            }
+            catch (Exception e)
+            {
+                return e;
+            }
+        }
+
+        static int Count(string text, string part)
+        {
+            return text.Split(new[] { part }, StringSplitOptions.None).Length - 1;
+        }
+
+        [Fact]
+        public void ExceptionReportHoldsTheInnerExceptionOnceAndTheStackWhenAsked()
+        {
+            Exception e = ThrowWrapped();
+            string thread = ExceptionDetails.Get(new ThreadExceptionEventArgs(e));
+            string domain = ExceptionDetails.Get(new UnhandledExceptionEventArgs(e, false));
+            Assert.Equal(1, Count(thread, "inner file missing"));
+            Assert.Equal(1, Count(domain, "inner file missing"));
+            Assert.DoesNotContain("Stack Trace:", thread);
+
+            ExceptionDetails.ShowStackTrace = true;
+            try
+            {
+                string report = ExceptionDetails.Get(new ThreadExceptionEventArgs(e));
+                string stack = report.Substring(report.IndexOf("   Stack Trace:" + Environment.NewLine));
+                Assert.Contains(stack.Split('\n').Skip(1), line => line.StartsWith("      ") && line.Contains(nameof(ThrowWrapped)));
+            }
+            finally
+            {
+                ExceptionDetails.ShowStackTrace = false;
+            }
+        }
+
+        [Fact]
+        public void PathKeywordsResolveTheLocalFolderAndNeedATargetDir()
+        {
+            string local = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            Assert.Equal(local + "\\Temp", Substitution.Resolve("LocalApplicationData\\Temp"));
+            Assert.Equal("C:\\Tools\\bin", Substitution.Resolve("TARGETDIR\\bin", "C:\\Tools"));
+            Exception e = Assert.Throws<Exception>(() => Substitution.Resolve("TARGETDIR\\bin", ""));
+            Assert.Contains("TARGETDIR not specified", e.Message);
+        }
+
+        [Fact]
+        public void RefusedConnectionMapsToItsWinSockCodeAndMessage()
+        {
+            eStatusCodes code = ExceptionDetails.Code(new SocketException(10061));
+            Assert.Equal(eStatusCodes.WSAECONNREFUSED, code);
+            Assert.Contains("refused", StatusCodes.Error(code));
+        }
+    }
+}
