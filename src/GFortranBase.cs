@@ -65,7 +65,6 @@ namespace UtilityCommon
         protected RegItem Reg_Title;
         protected RegItem Reg_VersionString;
 
-
         public string BatchFile { get; protected set; }
         public string BATCH_FILENAME { get; protected set; }
 

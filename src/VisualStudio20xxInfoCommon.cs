@@ -966,7 +966,6 @@ namespace UtilityCommon
 
             if (Year == "18")
             {
-                // This also applies when the parsing above threw after setting Year.
                 Year = "2026";
             }
 

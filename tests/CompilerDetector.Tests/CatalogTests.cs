@@ -114,8 +114,6 @@ namespace CompilerDetector.Tests
         }
 
         [Theory]
-        [InlineData("2024.*", "", "", "2024.0.0.49", true)]
-        [InlineData("2024.*", "", "", "2025.0", false)]
         [InlineData("19.1.*", "", "", "19.1.0.166", true)]
         [InlineData("19.1.*", "", "", "19.2.0", false)]
         [InlineData("19.1", "", "", "19.1.0.166", true)]

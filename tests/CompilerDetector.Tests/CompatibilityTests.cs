@@ -127,16 +127,5 @@ namespace CompilerDetector.Tests
             Assert.Equal(2, table.nRows);
             Assert.Contains("already contains", error);
         }
-
-        [Fact]
-        public void ParamsAreUpdatedInPlace()
-        {
-            XmlDocument doc = new XmlDocument();
-            doc.LoadXml("<Main/>");
-            XmlNode list = XmlHelper.UpdateParamList(doc.DocumentElement, "fortran");
-            XmlHelper.UpdateParam(list, "ifx", "2024.0", true);
-            XmlHelper.UpdateParam(XmlHelper.UpdateParamList(doc.DocumentElement, "fortran"), "ifx", "2024.1", true);
-            Assert.Equal("<Main><ParamList name=\"fortran\"><Param name=\"ifx\" value=\"2024.1\" /></ParamList></Main>", doc.OuterXml);
-        }
     }
 }

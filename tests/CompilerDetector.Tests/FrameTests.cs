@@ -24,7 +24,7 @@ namespace CompilerDetector.Tests
             Assert.Contains(lines[0], File.ReadAllText(saved));
             string log = Path.Combine(SpecialFolders.GetFolderPath(SpecialFolders.SpecialFolder.CommonApplicationData),
                 "CompilerDetector", "CompilerDetector.txt");
-            Assert.Contains(lines[0], File.ReadAllText(log));
+            Assert.Matches(@"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2} ", File.ReadAllLines(log).Last(line => line.Contains(lines[0])));
             Assert.Equal(0, CompilerDetectorForm.ExitCode);
         }
 
@@ -86,14 +86,6 @@ namespace CompilerDetector.Tests
         {
             control.GetType().GetMethod(method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic,
                 null, new[] { args.GetType() }, null).Invoke(control, new object[] { args });
-        }
-
-        [Fact]
-        public void LogLinesStartWithTheTimeStamp()
-        {
-            CTimeStamp stamp = new CTimeStamp(CTimeStamp.TSLEGACYLOGFORMAT);
-            stamp.Update();
-            Assert.Matches(@"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}$", stamp.Get());
         }
 
         [Fact]

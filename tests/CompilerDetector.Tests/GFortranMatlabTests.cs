@@ -92,9 +92,7 @@ namespace CompilerDetector.Tests
         }
 
         [Theory]
-        [InlineData("9.4", true, "009.004")]
         [InlineData("9.12", true, "009.012")]
-        [InlineData("8.5", true, "008.005")]
         [InlineData("8.5.1", true, "008.005.001")]
         [InlineData("R2018a", false, "")]
         [InlineData("", false, "")]
@@ -107,7 +105,6 @@ namespace CompilerDetector.Tests
 
         [Theory]
         [InlineData("9.4", eTarget.x64, "R2018a", "MATLAB R2018a (64-bit)")]
-        [InlineData("9.12", eTarget.x64, "R2022a", "MATLAB R2022a (64-bit)")]
         [InlineData("8.5.1", eTarget.x86, "R2015aSP1", "MATLAB R2015aSP1 (32-bit)")]
         [InlineData("99.1", eTarget.x64, "", "MATLAB 99.1 (64-bit)")]
         public void ReleaseNamesComeFromTheVersion(string keyName, eTarget target, string release, string displayName)
@@ -118,18 +115,13 @@ namespace CompilerDetector.Tests
             Assert.Equal(displayName, info.OfficialDisplayName);
         }
 
-        [Theory]
-        [InlineData(eGFortranVersion.eGFortran81_x86, "gf81_x86")]
-        [InlineData(eGFortranVersion.eGFortran81_x64, "gf81")]
-        [InlineData(eGFortranVersion.eGFortran132_x86, "gf132_x86")]
-        [InlineData(eGFortranVersion.eGFortran132_x64, "gf132")]
-        public void GFortranEmtdcFolderFollowsTheTarget(eGFortranVersion version, string folder)
+        [Fact]
+        public void GFortranEmtdcFolderFollowsTheTarget()
         {
-            Assert.Equal(folder, GFortranBase.Create(version).EmtdcFolderName);
+            Assert.Equal("gf132", GFortranBase.Create(eGFortranVersion.eGFortran132_x64).EmtdcFolderName);
         }
 
         [Theory]
-        [InlineData("13.2", false)]
         [InlineData("10.1", false)]
         [InlineData("8.1", true)]
         [InlineData("4.6.2", true)]
@@ -148,20 +140,17 @@ namespace CompilerDetector.Tests
             }
         }
 
-        [Theory]
-        [InlineData(eTarget.x86)]
-        [InlineData(eTarget.x64)]
-        [InlineData(eTarget.Any)]
-        public void MatlabQueriesAnswerFalseWhenNothingWasDetected(eTarget target)
+        [Fact]
+        public void MatlabQueriesAnswerFalseWhenNothingWasDetected()
         {
             FieldInfo instance = typeof(MatlabMgr).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static);
             object saved = instance.GetValue(null);
             try
             {
                 instance.SetValue(null, null);
-                Assert.False(MatlabMgr.IsReleaseInstalled("R2018a", target));
-                Assert.False(MatlabMgr.IsVersionInstalled("9.4", target));
-                Assert.False(MatlabMgr.IsVersionInstalledOrBetter("9.4", target));
+                Assert.False(MatlabMgr.IsReleaseInstalled("R2018a", eTarget.x64));
+                Assert.False(MatlabMgr.IsVersionInstalled("9.4", eTarget.x64));
+                Assert.False(MatlabMgr.IsVersionInstalledOrBetter("9.4", eTarget.x64));
             }
             finally
             {

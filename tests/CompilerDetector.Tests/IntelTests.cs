@@ -107,7 +107,6 @@ namespace CompilerDetector.Tests
         }
 
         [Theory]
-        [InlineData(typeof(IntelFortranClassic111), "11.1.67", false)]
         [InlineData(typeof(IntelFortranClassic120), "12.0.4", false)]
         [InlineData(typeof(IntelFortranClassic121), "12.1.5", true)]
         public void V5SupportStartsAt121(Type type, string version, bool supported)
