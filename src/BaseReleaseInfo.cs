@@ -53,21 +53,25 @@ namespace UtilityCommon
             MaxVer = Version.Parse(max.Replace("*", int.MaxValue.ToString()));
         }
 
-        /// <summary>
-        /// The version is compared with each bound to as many parts as the bound has, so "19.1"
-        /// holds 19.1.0.166.
-        /// </summary>
         public bool AppliesTo(Version version)
         {
-            return version != null
-                && Shorten(version, MinVer).CompareTo(MinVer) >= 0
-                && Shorten(version, MaxVer).CompareTo(MaxVer) <= 0;
+            return version != null && InRange(version, MinVer, MaxVer);
+        }
+
+        /// <summary>
+        /// The version is compared with each bound to as many parts as the bound has, so "19.1"
+        /// holds 19.1.0.166. A null bound is open.
+        /// </summary>
+        internal static bool InRange(Version version, Version min, Version max)
+        {
+            return (min == null || Shorten(version, min).CompareTo(min) >= 0)
+                && (max == null || Shorten(version, max).CompareTo(max) <= 0);
         }
 
         /// <summary>
         /// The version cut to the parts of the bound, for comparing the two.
         /// </summary>
-        internal static Version Shorten(Version version, Version bound)
+        private static Version Shorten(Version version, Version bound)
         {
             int build = Math.Max(version.Build, 0);
             int revision = Math.Max(version.Revision, 0);

@@ -9,9 +9,8 @@ namespace UtilityCommon
     {
         /// <summary>
         /// The OID of the first catalogued clang whose version range (min_ver, max_ver; an empty
-        /// bound is open) holds the version, for an Intel entry of that target; null if none. As in
-        /// BaseReleaseInfo.AppliesTo, the version is compared to as many parts as each bound has,
-        /// so a max_ver of "17.0" holds the file version 17.0.6.0.
+        /// bound is open) holds the version, for an Intel entry of that target; null if none. As for
+        /// the Intel entries, a max_ver of "17.0" holds the file version 17.0.6.0.
         /// </summary>
         public static string GetClangFamilyOID(Version version, eTarget target)
         {
@@ -25,9 +24,7 @@ namespace UtilityCommon
                     }
                     foreach (VisualStudioReleaseInfo clang in intel.VStudioVersions)
                     {
-                        if (clang.IsClang
-                            && (clang.vMinVer == null || BaseReleaseInfo.Shorten(version, clang.vMinVer).CompareTo(clang.vMinVer) >= 0)
-                            && (clang.vMaxVer == null || BaseReleaseInfo.Shorten(version, clang.vMaxVer).CompareTo(clang.vMaxVer) <= 0))
+                        if (clang.IsClang && BaseReleaseInfo.InRange(version, clang.vMinVer, clang.vMaxVer))
                         {
                             return clang.OID;
                         }
