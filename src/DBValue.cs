@@ -350,15 +350,14 @@ namespace UtilityCommon
       // Widens to long and reuses ToInt64 for all parsing and checks.
       long? lMinVar = (MinValue == null ? (long?)null : (long)MinValue);
       long? lDefVar = (DefaultValue == null ? (long?)null : (long)DefaultValue);
-      // The cast back to int is unchecked by default, so a stored value outside the int range
-      // wraps; for example 4294967297 becomes 1.
-      return (int)ToInt64(row, ValueName, lDefVar, lMinVar);
+      // A stored value outside the int range throws an OverflowException.
+      return checked((int)ToInt64(row, ValueName, lDefVar, lMinVar));
       }
     public static int ToInt32(DataRow row, string ValueName, int? DefaultValue, int? MinValue = null)
     {
         long? lMinVar = (MinValue == null ? (long?)null : (long)MinValue);
         long? lDefVar = (DefaultValue == null ? (long?)null : (long)DefaultValue);
-        return (int)ToInt64(row, ValueName, lDefVar, lMinVar);
+        return checked((int)ToInt64(row, ValueName, lDefVar, lMinVar));
     }
     /// <summary>
     /// Unlike ToInt32, a DBNull cell returns null even when a default is given; the default is used
@@ -466,14 +465,13 @@ namespace UtilityCommon
       {
       // A null uint? becomes a null ulong?, so "no default" carries through.
       ulong? lDefVar = ((ulong?)DefaultValue);
-      // The cast is unchecked by default, so a value above uint.MaxValue keeps only its low 32
-      // bits.
-      return (uint)ToUInt64(row, ValueName, lDefVar);
+      // A value above uint.MaxValue throws an OverflowException.
+      return checked((uint)ToUInt64(row, ValueName, lDefVar));
       }
     public static uint ToUInt32(DataRow row, string ValueName, uint? DefaultValue)
       {
       ulong? lDefVar = ((ulong?)DefaultValue);
-      return (uint)ToUInt64(row, ValueName, lDefVar);
+      return checked((uint)ToUInt64(row, ValueName, lDefVar));
       }
     /// <summary>
     ///   Returns the cell's value as an integer. 
