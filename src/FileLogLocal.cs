@@ -409,6 +409,7 @@ namespace UtilityCommon
       catch (SystemException)
       {
         //This will cause subsequent calls to FileLogListener to operate like no-ops
+        System.Diagnostics.Trace.Listeners.Remove(FileLogListener);
         FileLogListener = null;
       }
       finally
@@ -453,11 +454,11 @@ namespace UtilityCommon
     /// <summary>
     /// When the entry count passes MaxEntries, the current file is renamed to
     /// "[name_]yyyy_MM_dd_HH_mm_ss.txt" in the same folder and the log starts again on a fresh
-    /// file.
+    /// file. A listener left closed by a failed reopen is reopened at the next message.
     /// </summary>
     private bool PruneEventLog()
     {
-      if (NumEntries > MaxEntries)
+      if (NumEntries > MaxEntries || FileLogListener.Writer == null)
       {
         FileLogListener.Flush();
         System.Diagnostics.Trace.Listeners.Remove(FileLogListener);
@@ -495,9 +496,8 @@ namespace UtilityCommon
           MaxEntries += MinEntries;
         }
 
-        // Unlike Initialize, this stream is opened without FileShare.ReadWrite and without
-        // AutoFlush on the writer.
-        FileLogStream = new FileStream(FullFileName, FileMode.Append, FileAccess.Write);
+        // Unlike Initialize, this stream is opened without AutoFlush on the writer.
+        FileLogStream = new FileStream(FullFileName, FileMode.Append, FileAccess.Write, FileShare.ReadWrite);
         FileLogListener = new System.Diagnostics.TextWriterTraceListener(FileLogStream);
         FileLogListener.Name = "FileLogListener";
 
