@@ -151,12 +151,12 @@ namespace UtilityCommon
 					}
 					else if (CountAfter == CountBefore)
 					{
-						// Equal totals mean the rule merged; an unchanged count of exact-mask
-						// entries means one with these rights was already present.
+						// Equal totals mean the rule merged; an unchanged, non-zero count of
+						// exact-mask entries means one with these rights was already present.
 						int BeforeRuleCount = CountExplicitOccurancesOfPermissions(Before, SPECIFIED_PERMISSIONS);
 						int AfterRuleCount = CountExplicitOccurancesOfPermissions(After, SPECIFIED_PERMISSIONS);
 
-						retval = (BeforeRuleCount == AfterRuleCount);
+						retval = (BeforeRuleCount > 0 && BeforeRuleCount == AfterRuleCount);
 					}
 					After = null;
 					Before = null;
@@ -178,9 +178,10 @@ namespace UtilityCommon
 						FileSystemAccessRule Rule = objRule as FileSystemAccessRule;
 						if ((Rule != null) && (Rule.AccessControlType == AccessControlType.Allow))
 						{
-							// Only an exact rights match counts; a rule granting a superset such
-							// as full control is not counted for the read/write mask.
-							if (Rule.FileSystemRights == SPECIFIED_PERMISSIONS)
+							// Only an exact rights match (the synchronize right aside) counts; a rule
+							// granting a superset such as full control is not counted for the
+							// read/write mask.
+							if ((Rule.FileSystemRights | FileSystemRights.Synchronize) == (SPECIFIED_PERMISSIONS | FileSystemRights.Synchronize))
 							{
 								nRuleCount += 1;
 							}
