@@ -127,16 +127,14 @@ namespace UtilityCommon
                 if (row == null) { throw new Exception("Row does not exist. "); }
                 if (row.ItemArray == null || row.ItemArray.Length == 0) { throw new Exception("Row has no items. "); }
                 ValidateKeys(Keys);
-                // The error text reads Keys[1], so fewer than two keys throws IndexOutOfRange
-                // instead of the duplicate message.
-                if (this.dataTable.Rows.Contains(Keys)) { throw new Exception("Table already contains {" + Keys[0]?.ToString() + ", " + Keys[1]?.ToString() + "}"); }
+                if (this.dataTable.Rows.Contains(Keys)) { throw new Exception("Table already contains {" + string.Join(", ", Keys) + "}"); }
                 this.dataTable.Rows.Add(row);
             }
             catch (MissingPrimaryKeyException ex)
             {
                 // Only MissingPrimaryKeyException is wrapped; other exceptions pass through
                 // unchanged.
-                throw new Exception(string.Format("Failed to add '{0}.{1}' due to a PrimaryKeyException. {2} ", Keys[0], Keys[1], ex.Message));
+                throw new Exception(string.Format("Failed to add '{0}' due to a PrimaryKeyException. {1} ", string.Join(".", Keys), ex.Message));
             }
         }
         protected void DeleteRow(DataRow row)

@@ -143,7 +143,7 @@ namespace UtilityCommon
 
         // A lone bool is taken as the bold flag only when the string has no "{0" placeholder. So
         // ("Saved", true) gives bold text, while ("Value {0}", true) gives "Value True".
-        if (msgArgs.Count == 1 && numMsgArgs == 1 && msgArgs[0] is bool && !msg.Contains("{0"))
+        if (msgArgs.Count == 1 && msgArgs[0] is bool && !msg.Contains("{0"))
         {
           bold = (bool)msgArgs[0];
           msgArgs.RemoveAt(0);

@@ -35,12 +35,11 @@ namespace UtilityCommon
         private static readonly string TimeStampFormatMs = "yyyy.MM.dd HH:mm:ss.f  ";
         private static int LastSearchIndex = 0;
         /// <summary>
-        /// The assignment runs only when an exception is already stored. While SavedException is
-        /// null, nothing is ever recorded.
+        /// Only the first exception is kept; later ones do not replace it.
         /// </summary>
         private static void SaveException(Exception e)
         {
-            if (SavedException != null)
+            if (SavedException == null)
             {
                 SavedException = e;
             }
@@ -101,8 +100,8 @@ namespace UtilityCommon
             Initialize();
             try
             {
-                // A second ConnectTo is ignored while connected. Disconnect only clears the flag
-                // and leaves the event handlers attached, so reconnecting adds them again.
+                // A second ConnectTo is ignored while connected. Disconnect detaches the event
+                // handlers, so reconnecting adds them once.
                 if ((TreeViewCtl != null) && !IsConnected)
                 {
                     Viewer = TreeViewCtl;
@@ -138,6 +137,11 @@ namespace UtilityCommon
         //
         public static void Disconnect()
         {
+            if (Viewer != null)
+            {
+                Viewer.KeyUp -= new KeyEventHandler(Viewer_KeyUp);
+                Viewer.NodeMouseClick -= new TreeNodeMouseClickEventHandler(TreeViewCtl_NodeMouseClick);
+            }
             IsConnected = false;
         }
 
@@ -1092,13 +1096,13 @@ namespace UtilityCommon
                 // A line containing one space separates successive saves appended to the same
                 // file.
                 oWriter.WriteLine(" ");
+                oWriter.Flush();
+                HasNewContent = false;
             }
             finally
             {
                 try { if (oWriter != null) { oWriter.Flush(); oWriter.Close(); } } catch { }
                 try { if (fsOut != null) { fsOut.Close(); } } catch { }
-                // The flag is cleared even when the write failed.
-                HasNewContent = false;
             }
         }
 

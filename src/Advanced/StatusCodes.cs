@@ -151,7 +151,7 @@ public class StatusCodes
 			text = "Failed to contact the server. Another network operation is already in progress. ";
 			break;
 		case eStatusCodes.WSAEALREADY:
-			text = "Failed to contact the server. Permission denied. ";
+			text = "Failed to contact the server. Operation already in progress. ";
 			break;
 		case eStatusCodes.WSAENOTSOCK:
 			text = "Socket error on a non-socket object. ";
@@ -361,7 +361,7 @@ public class StatusCodes
 			text = ComWithServerFailed + "You do not have the required permission to connect to the specified address. ";
 			break;
 		case eStatusCodes.AddressAccessDeniedException:
-			text = ComWithServerFailed + "Specified server address was not found. ";
+			text = ComWithServerFailed + "Access to the specified server address was denied. ";
 			break;
 		case eStatusCodes.AddressAlreadyInUseException:
 			text = ComWithServerFailed + "Internet address already in use. ";
