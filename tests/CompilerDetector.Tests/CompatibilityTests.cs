@@ -127,5 +127,28 @@ namespace CompilerDetector.Tests
             Assert.Equal(2, table.nRows);
             Assert.Contains("already contains", error);
         }
+
+        [Fact]
+        public void PreparedRowsOfOneOidAreAddedForEachCompiler()
+        {
+            CompatibleVisualStudiosDataTable visualStudios = CompatibleVisualStudiosDataTable.Create();
+            CompatibleMatlabsDataTable matlabs = CompatibleMatlabsDataTable.Create();
+            foreach (string compiler in new[] { "ifort", "ifx" })
+            {
+                CompatibleVisualStudioDataRow vs = visualStudios.NewRow();
+                vs.Compiler = compiler;
+                vs.OID = "VS2019x64";
+                vs.CompilerTarget = eTarget.x64;
+                vs.InstallDir = "C:\\VS";
+                visualStudios.AddRow(vs);
+                CompatibleMatlabDataRow matlab = matlabs.NewRow();
+                matlab.CompilerOID = compiler;
+                matlab.OID = "R2018a_x64";
+                matlab.InstallDir = "C:\\MATLAB";
+                matlabs.AddRow(matlab);
+            }
+            Assert.Equal(2, visualStudios.nRows);
+            Assert.Equal(2, matlabs.nRows);
+        }
     }
 }

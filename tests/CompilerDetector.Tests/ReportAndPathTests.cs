@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -67,6 +68,56 @@ namespace CompilerDetector.Tests
             eStatusCodes code = ExceptionDetails.Code(new SocketException(10061));
             Assert.Equal(eStatusCodes.WSAECONNREFUSED, code);
             Assert.Contains("refused", StatusCodes.Error(code));
+        }
+
+        [Fact]
+        public void ContactAddressesAreSet()
+        {
+            Assert.Contains("@", PeltetixInfo.SalesUrl);
+            Assert.Contains("@", PeltetixInfo.SupportUrl);
+        }
+
+        [Fact]
+        public void CellValuesOutsideThe32BitRangeThrow()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("n", typeof(long));
+            DataRow row = table.NewRow();
+            row["n"] = 4294967297L;
+            Assert.Throws<OverflowException>(() => DBValue.ToInt(row, "n", null, null));
+            Assert.Throws<OverflowException>(() => DBValue.ToInt32(row, "n", null));
+            Assert.Throws<OverflowException>(() => DBValue.ToUint(row, "n", null));
+            Assert.Throws<OverflowException>(() => DBValue.ToUInt32(row, "n", null));
+        }
+
+        [Fact]
+        public void LogGoesOnAfterRotationWhileAnotherWriterHoldsTheFile()
+        {
+            FileLogLocal log = new FileLogLocal { UserMainFolder = TestHost.NewFolder(), UserSubFolder = "Logs", UserFileName = "log.txt" };
+            int max = FileLogLocal.MaxEntries;
+            Assert.True(log.Initialize());
+            try
+            {
+                // Backups named for the coming seconds exist, so the rename at rotation fails, as
+                // it does on Windows while another writer holds the file.
+                for (int s = 0; s < 30; s++)
+                {
+                    File.WriteAllText(Path.Combine(log.FilePath, DateTime.Now.AddSeconds(s).ToString("yyyy_MM_dd_HH_mm_ss") + ".txt"), "");
+                }
+                using (new FileStream(log.FullFileName, FileMode.Append, FileAccess.Write, FileShare.ReadWrite))
+                {
+                    for (int i = 0; i <= max + 1; i++)
+                    {
+                        log.Add(new MsgEventArgs(MsgCategory.Info, "line " + i));
+                    }
+                }
+            }
+            finally
+            {
+                log.Cleanup();
+                FileLogLocal.MaxEntries = max;
+            }
+            Assert.Contains("line " + (max + 1), File.ReadAllText(log.FullFileName));
         }
     }
 }
