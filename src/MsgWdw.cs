@@ -34,6 +34,7 @@ namespace UtilityCommon
         private static readonly string TimeStampFormat = "yyyy.MM.dd HH:mm:ss  ";
         private static readonly string TimeStampFormatMs = "yyyy.MM.dd HH:mm:ss.f  ";
         private static int LastSearchIndex = 0;
+        private static ContextMenu BookmarkMenu = null;
         /// <summary>
         /// Only the first exception is kept; later ones do not replace it.
         /// </summary>
@@ -242,6 +243,9 @@ namespace UtilityCommon
                     if (list.Count > 0)
                     {
                         ContextMenu cm = new ContextMenu();
+                        // The menu of an earlier F1 is released when a new one is made.
+                        if (BookmarkMenu != null) { BookmarkMenu.Dispose(); }
+                        BookmarkMenu = cm;
                         foreach (object oName in list)
                         {
                             MenuItem item = new MenuItem((string)oName);
