@@ -332,7 +332,9 @@ namespace UtilityCommon
                         }
                         catch
                         { }
+                        em64t_native.Close();
                     }
+                    version.Close();
                 }
             }
             if (!string.IsNullOrEmpty(ProductDir))
@@ -345,8 +347,8 @@ namespace UtilityCommon
                 OfficialDisplayString = GetOfficialDisplayString(DisplayString);
             }
             //=================================
-            var dlla = (vVersionDisplayString != null && vVersionDisplayString.Major >= 0) ? vVersionDisplayString.Major : iMajorVersion;
-            var dllb = (vVersionDisplayString != null && vVersionDisplayString.Minor >= 0) ? vVersionDisplayString.Minor : iMinorVersion;
+            var dlla = (vVersionDisplayString != null && vVersionDisplayString.Major >= 0) ? vVersionDisplayString.Major : Math.Max(iMajorVersion, 0);
+            var dllb = (vVersionDisplayString != null && vVersionDisplayString.Minor >= 0) ? vVersionDisplayString.Minor : Math.Max(iMinorVersion, 0);
             var dllc = (vVersionDisplayString != null && vVersionDisplayString.Build >= 0) ? vVersionDisplayString.Build : 0;
             var dlld = (iRevision >= 0) ? iRevision : 0;
             //=================================

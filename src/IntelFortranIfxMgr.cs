@@ -41,6 +41,7 @@ namespace UtilityCommon
         {
             ShowInfo("Detecting Intel Fortran Compiler Ifx versions...");
             Msgs = new System.Collections.ArrayList();
+            Versions.Clear();
             IntelFortranIfxMgr.IsOutdated = false;
             ShowLine(Msgs);
             ShowInfo(Msgs, "Detected Intel Fortran (ifx) compilers", true);

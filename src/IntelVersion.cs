@@ -132,10 +132,10 @@ namespace UtilityCommon
                 if (FolderName.Contains(@"\11."))
                 {
                     int i = Folders.IndexOfPartialKey(segs, "11.");
-                    if (i > -1)
+                    if (i > -1 && i + 1 < segs.Length)
                     {
-                        // Joins "11.1" and the next segment, so "11.1\067" becomes "111.067". It
-                        // needs a segment after the matched one.
+                        // Joins "11.1" and the next segment, so "11.1\067" becomes "111.067". Without
+                        // a segment after the matched one the version stays invalid.
                         return new IntelVersion(segs[i].Replace(".", "") + "." + segs[i + 1]);  
                     }
                 }
@@ -395,7 +395,7 @@ namespace UtilityCommon
                         break;
                     default:
                         sb.AppendFormat("{0}{1}.{2,4}",
-                        Major, Minor, Revision.ToString());
+                        Major, Minor, Revision);
                         break;
                 }
                 if (bIs32Bit)

@@ -63,6 +63,10 @@ namespace CompilerDetector.Tests
                 Assert.False(IntelFortranIfxMgr.IsInstalledOrBetter(new Version(2024, 1)));
                 // The empty ifx.exe has no readable version and is not counted.
                 Assert.Equal(new object[] { "ifx_2024.0.0.0" }, IfxInfo.DetectedVersions.Keys.Cast<object>());
+                using (RegistryKey parent = Registry.LocalMachine.OpenSubKey(IfxKey))
+                {
+                    Assert.False(new IntelFortranIfxInfo().Initialize(parent, "2023.0.0"));
+                }
             }
             finally
             {
@@ -79,6 +83,7 @@ namespace CompilerDetector.Tests
         [InlineData(@"C:\Program Files (x86)\Intel\Compiler\Fortran\9.1.028", true, true, "9.1", "9.1.0.32")]
         [InlineData(@"C:\Program Files (x86)\Intel\Compiler\Fortran\10.1.021", true, true, "10.1.021", "10.1.21.32")]
         [InlineData(@"C:\Program Files (x86)\Intel\Compiler\11.1\067", true, true, "11.1.067", "11.1.67.32")]
+        [InlineData(@"C:\Program Files (x86)\Intel\Compiler\11.1", true, false, null, null)]
         public void IntelVersionReadsRegistryNamesAndFolderPaths(string source, bool is32, bool valid, string name, string sortKey)
         {
             IntelVersion iv = source.Contains(@"\") ? IntelVersion.FromPath(source) : IntelVersion.FromReg(source, is32);
