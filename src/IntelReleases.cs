@@ -120,21 +120,6 @@ namespace UtilityCommon
                     throw new Exception("Filename not specified. ");
                 }
 
-                //Delete Existing File
-                try
-                {
-                    if (File.Exists(FileName))
-                    {
-                        // The old file is deleted before the new document is built, so a later
-                        // failure leaves no file at all.
-                        System.IO.File.Delete(FileName);
-                    }
-                }
-                catch (Exception ex)
-                {
-                    throw new Exception(string.Format("Unable to delete existing Intel releases file: {0}. {1}", FileName, ex.Message));
-                }
-
                 //Load default file
                 XmlDocument doc = new XmlDocument();
                 doc.LoadXml(BaseReleaseInfo.DEFAULT_XML);
@@ -200,9 +185,21 @@ namespace UtilityCommon
                         }
                     }
 
-                    // An all-null input list produces no save, leaving the deleted file absent.
+                    // An all-null input list produces no save and leaves the existing file as it is.
                     if (nAdded > 0)
                     {
+                        //Delete Existing File, once the new document is built
+                        try
+                        {
+                            if (File.Exists(FileName))
+                            {
+                                System.IO.File.Delete(FileName);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            throw new Exception(string.Format("Unable to delete existing Intel releases file: {0}. {1}", FileName, ex.Message));
+                        }
                         doc.Save(FileName);
                     }
                 }

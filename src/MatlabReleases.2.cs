@@ -94,18 +94,6 @@ namespace UtilityCommon
                 string TARGET_ATTRIBUTE = MatlabReleaseXml.TARGET_ATTRIBUTE;
                 string OID_ATTRIBUTE = BaseReleaseInfo.OID_ATTRIBUTE;
 
-                // Delete the setup XmlFileName if it already exists.
-                try
-                {
-                    // The old file is deleted before the new document is built, so a later failure
-                    // leaves no file at all.
-                    if (File.Exists(FileName)) { File.Delete(FileName); }
-                }
-                catch (Exception ex)
-                {
-                    throw new Exception(string.Format("Unable to delete existing Matlab releases file: {0}. {1}", FileName, ex.Message));
-                }
-
                 // create new xml file
                 XmlDocument doc = new XmlDocument();
                 // The list node is looked up inside DEFAULT_XML; if it is absent nothing is
@@ -132,9 +120,18 @@ namespace UtilityCommon
                         }
                     }
                     // Save runs only when an item node was created, so an all-null list never
-                    // produces an empty file.
+                    // produces an empty file and leaves the existing file as it is.
                     if (items > 0)
                     {
+                        // Delete the setup XmlFileName if it already exists, once the new document is built.
+                        try
+                        {
+                            if (File.Exists(FileName)) { File.Delete(FileName); }
+                        }
+                        catch (Exception ex)
+                        {
+                            throw new Exception(string.Format("Unable to delete existing Matlab releases file: {0}. {1}", FileName, ex.Message));
+                        }
                         doc.Save(FileName);
                     }
                 }

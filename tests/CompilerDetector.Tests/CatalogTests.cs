@@ -113,6 +113,20 @@ namespace CompilerDetector.Tests
             }
         }
 
+        [Fact]
+        public void AWriteThatSavesNothingKeepsTheExistingFile()
+        {
+            string folder = TestHost.NewFolder();
+            string intelFile = Path.Combine(folder, "intel.xml"), matlabFile = Path.Combine(folder, "matlab.xml");
+            File.WriteAllText(intelFile, "old");
+            File.WriteAllText(matlabFile, "old");
+
+            Assert.False(WithoutBox(() => IntelReleases.WriteToFile(intelFile, new List<IntelReleaseInfo> { null })));
+            Assert.False(WithoutBox(() => MatlabReleases.WriteToFile(matlabFile, new List<MatlabReleaseInfo> { null })));
+            Assert.Equal("old", File.ReadAllText(intelFile));
+            Assert.Equal("old", File.ReadAllText(matlabFile));
+        }
+
         [Theory]
         [InlineData("19.1.*", "", "", "19.1.0.166", true)]
         [InlineData("19.1.*", "", "", "19.2.0", false)]
