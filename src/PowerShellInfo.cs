@@ -234,6 +234,11 @@ namespace UtilityCommon
                             break;
                         }
                     }
+                    // Once the process has exited, wait until its redirected output has been delivered.
+                    if (p.HasExited)
+                    {
+                        p.WaitForExit();
+                    }
                     // Reading stops before Kill, so no lines from a process being killed reach the
                     // buffers.
                     p.CancelOutputRead();

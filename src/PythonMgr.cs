@@ -180,6 +180,12 @@ public class PyManager : IMedic
                     System.Threading.Thread.Sleep(100);
                 }
 
+                // Once the process has exited, wait until its redirected output has been delivered.
+                if (NewProcess.HasExited == true)
+                {
+                    NewProcess.WaitForExit();
+                }
+
                 // Reading is cancelled before the buffers are read, so no handler appends to them
                 // while they are converted to strings.
                 NewProcess.CancelOutputRead();

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using UtilityCommon;
@@ -58,6 +59,21 @@ namespace CompilerDetector.Tests
                 Assert.True(InstalledPrograms.IsPythonVersionInstalledOrBetter(new Version(3, 0)));
                 Assert.False(InstalledPrograms.IsPythonVersionInstalledOrBetter(new Version(99, 0)));
             });
+        }
+
+        [Fact]
+        public void PythonVersionWrittenAfterPyHasExitedIsRead()
+        {
+            string folder = TestHost.NewFolder();
+            string py = Path.Combine(folder, "py");
+            // A launcher that returns at once and leaves its child to write the version.
+            File.WriteAllText(py, "#!/bin/sh\n(sleep 0.5; echo 3.12.1) &\n");
+            Process.Start("chmod", "+x " + py).WaitForExit();
+            PyManager manager = new PyManager();
+
+            TestHost.WithStubs(manager.Detect, folder);
+
+            Assert.True(manager.IsInstalledOrBetter(new Version(3, 12, 1)));
         }
 
         [Theory]

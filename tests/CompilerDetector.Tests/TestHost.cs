@@ -78,12 +78,12 @@ namespace CompilerDetector.Tests
         }
 
         /// <summary>
-        /// Runs the action with stubs/ (the py and powershell stand-ins) first on PATH.
+        /// Runs the action with stubs/ (the py and powershell stand-ins), or the given folder, first on PATH.
         /// </summary>
-        public static void WithStubs(Action action)
+        public static void WithStubs(Action action, string folder = null)
         {
             string path = Environment.GetEnvironmentVariable("PATH");
-            Environment.SetEnvironmentVariable("PATH", StubsFolder + Path.PathSeparator + path);
+            Environment.SetEnvironmentVariable("PATH", (folder ?? StubsFolder) + Path.PathSeparator + path);
             try
             {
                 action();
