@@ -267,6 +267,7 @@ namespace UtilityCommon
 					{
 						string sProductDir = "";
 						sProductDir = (string)hkProductDir.GetValue ("ProductDir");
+						hkProductDir.Close();
 						if (false == string.IsNullOrEmpty(sProductDir)) 
 						{
 							FamilyFolder = ProductDir_to_FamilyDir(iv.iMajor, iv.iMinor, sProductDir, iv.Key);
@@ -653,6 +654,7 @@ namespace UtilityCommon
 				if (hk != null) 
 				{
 					object value = hk.GetValue (Reg_Version_Major.Name);
+					hk.Close();
 					if (value != null) 
 					{
 						Reg_Version_Major.Value = RegItem.RegValueToString(value);
@@ -674,6 +676,7 @@ namespace UtilityCommon
 				if (hk != null) 
 				{
 					object value = hk.GetValue (Reg_Version_Minor.Name);
+					hk.Close();
 					if (value != null) 
 					{
 						Reg_Version_Minor.Value = RegItem.RegValueToString(value);
@@ -697,6 +700,7 @@ namespace UtilityCommon
 				if (hk != null) 
 				{
 					Reg_Title.Value = (string)hk.GetValue(Reg_Title.Name);
+					hk.Close();
 					if (false == string.IsNullOrEmpty(Reg_Title.Value))
 					{
 						nRegValues++;
@@ -734,6 +738,7 @@ namespace UtilityCommon
 				if (hk != null) 
 				{
 					Reg_ExePath.Value = (string)hk.GetValue(Reg_ExePath.Name);
+					hk.Close();
 					if (false == string.IsNullOrEmpty(Reg_ExePath.Value))
 					{
 						nRegValues++;

@@ -158,10 +158,11 @@ namespace UtilityCommon
                         if (iv.IsValid)
                             if (!Versions.ContainsKey(iv.FmSortKey))
                             {
-                                // CreateObject can return null for an unsupported version; the
-                                // following calls on item sit inside the outer try, so a null here
-                                // ends the whole registry pass for this view.
+                                // CreateObject returns null for an unsupported version, which is
+                                // skipped.
                                 IntelFortranClassicBase item = this.CreateObject(iv);
+                                if (item == null)
+                                    continue;
                                 string SubKey_ = Path.Combine(subkey, vername);
                                 item.SetFromRegistry(iv, SubKey_);
 								item.Detect();
@@ -181,6 +182,13 @@ namespace UtilityCommon
             }
             catch
             {
+            }
+            finally
+            {
+                if (regkey != null)
+                {
+                    regkey.Close();
+                }
             }
         }
         private void DetectFromEnvironment()
@@ -207,9 +215,10 @@ namespace UtilityCommon
                 if (iv.IsValid)
                     if (!Versions.ContainsKey(iv.FmSortKey))
                     {
-                        // There is no try around the null-returning CreateObject here, so an
-                        // unsupported version in PATH or LIB throws out of Detect.
+                        // CreateObject returns null for an unsupported version, which is skipped.
                         IntelFortranClassicBase item = this.CreateObject(iv);
+                        if (item == null)
+                            continue;
                         item.SetFromEnv(iv, s);
                         item.Detect();
 						try
