@@ -440,6 +440,7 @@ namespace UtilityCommon
                         {
                             Installer = Installer.Trim();
                         }
+                        wsckey.Close();
                     }
                 }
             }
@@ -460,6 +461,7 @@ namespace UtilityCommon
                     if (wsckey != null)
                     {
                         Reg_BinDir.Value = (string)wsckey.GetValue(Reg_BinDir.Name);
+                        wsckey.Close();
                         if (!string.IsNullOrEmpty(Reg_BinDir.Value))
                         {
                             nRegValues++;
@@ -484,6 +486,7 @@ namespace UtilityCommon
                     if (wsckey != null)
                     {
                         Reg_ProductDir.Value = (string)wsckey.GetValue(Reg_ProductDir.Name);
+                        wsckey.Close();
                         if (!string.IsNullOrEmpty(Reg_ProductDir.Value))
                         {
                             nRegValues++;
@@ -508,6 +511,7 @@ namespace UtilityCommon
                     if (wsckey != null)
                     {
                         Reg_Title.Value = (string)wsckey.GetValue(Reg_Title.Name);
+                        wsckey.Close();
                         if (!string.IsNullOrEmpty(Reg_Title.Value))
                         {
                             nRegValues++;
@@ -532,6 +536,7 @@ namespace UtilityCommon
                     if (wsckey != null)
                     {
                         Reg_VersionString.Value = (string)wsckey.GetValue(Reg_VersionString.Name);
+                        wsckey.Close();
                         if (!string.IsNullOrEmpty(Reg_VersionString.Value))
                         {
                             nRegValues++;

@@ -70,7 +70,7 @@ namespace UtilityCommon
         void ShowDetectionErrorsSectionTitle(ArrayList msgs)
         {
             ShowLine(msgs);
-            ShowInfo(msgs, "Detected GFortran versions", true);
+            ShowInfo(msgs, "GFortran detection errors", true);
         }
 
         public void Detect()
@@ -118,10 +118,9 @@ namespace UtilityCommon
                         ShowDetectionErrorsSectionTitle(this.Msgs);
                     }
 
-                    // These errors go straight to MsgEvent listeners, not into Msgs, so Display
-                    // does not repeat them.
-                    ShowError(string.Format("{0}Error adding {1} to list", Tab1, Extensions.ToDisplayName(ver)));
-                    ShowError(Tab2 + ex.Message);
+                    // These errors go into Msgs, so Display shows them under the section title.
+                    Msgs.Add(new MsgEventArgs(null, MsgCategory.Error, string.Format("{0}Error adding {1} to list", Tab1, Extensions.ToDisplayName(ver))));
+                    Msgs.Add(new MsgEventArgs(null, MsgCategory.Error, Tab2 + ex.Message));
                 }
             }
         }
@@ -504,9 +503,7 @@ namespace UtilityCommon
                         items = new InstalledItem[Versions.Count];
                         int j = 0;
 
-                        // Reads through Instance, which is the last constructed manager rather
-                        // than necessarily this one.
-                        foreach (DictionaryEntry de in Instance.Versions)
+                        foreach (DictionaryEntry de in Versions)
                         {
                             GFortranBase ver = (GFortranBase)de.Value;
 

@@ -286,6 +286,13 @@ namespace UtilityCommon
             catch
             {
             }
+            finally
+            {
+                if (HiveKey != null)
+                {
+                    HiveKey.Close();
+                }
+            }
         }
 
         public void GetConflicts()
