@@ -98,7 +98,7 @@ namespace UtilityCommon
 
         public static ArrayList ProgramsList { get; private set; } = new ArrayList();
         public static ArrayList UpdatesList { get; private set; } = new ArrayList();
-        public static ArrayList FoldersList { get; private set; }
+        public static ArrayList FoldersList { get; private set; } = new ArrayList();
         public static ArrayList ProcessesList { get; private set; } = new ArrayList();
         public static ArrayList VCPrerequisitesList { get; private set; } = new ArrayList();
         public static ArrayList VCPrerequisitesVersionsList { get; private set; } = new ArrayList();
@@ -204,12 +204,12 @@ namespace UtilityCommon
 
         public static void Detect(bool bGetEnvVars, bool bGetPathSegs, bool bGetInstalled, bool bGetUpdates, bool bGetProcesses, bool bGetServices)
         {
-            Detect(null, true, true, true, true, false, true, true, false);
+            Detect(null, bGetEnvVars, bGetPathSegs, bGetInstalled, bGetUpdates, false, bGetProcesses, bGetServices, false);
         }
 
         public static void Detect(string Tab, bool bGetEnvVars, bool bGetPathSegs, bool bGetInstalled, bool bGetUpdates, bool bGetProcesses, bool bGetServices)
         {
-            Detect(Tab, true, true, true, true, false, true, true, false);
+            Detect(Tab, bGetEnvVars, bGetPathSegs, bGetInstalled, bGetUpdates, false, bGetProcesses, bGetServices, false);
         }
 
         public static void Detect(string Tab, bool bGetEnvVars, bool bGetPathSegs, bool bGetInstalled, bool bGetUpdates, bool bGetFolders, bool bGetProcesses, bool bGetServices, bool bGetSystemDrivers)
@@ -264,9 +264,9 @@ namespace UtilityCommon
             // IncludeSignedDrivers is also on.
             if (bGetSignedDrivers && InstalledPrograms.IncludeSignedDrivers)    { ShowInfo(Tab + Tab1 + "Processing signed drivers"); GetSignedDrivers(); }
 
-            // This is set after any scan, even one that read only the uninstall data.
-            // AutoDetectAll then does nothing.
-            bProcessedAll = true;
+            // This is set only after a scan that read everything, so AutoDetectAll still runs the
+            // full scan after a partial one.
+            if (bGetEnvVars && bGetPathSegs && bGetPrograms && bGetPrereqs && bGetPowerShell && bGetPyVersions && bGetUpdates && bGetFolders && bGetProcesses && bGetServices && bGetSystemDrivers && bGetSignedDrivers) { bProcessedAll = true; }
 
             if (ShowMode == eShowMode.OnceOnly)
             {
@@ -1892,7 +1892,7 @@ namespace UtilityCommon
             if (!string.IsNullOrEmpty(SearchTerm))
             {
                 SearchTerm = SearchTerm.ToLower();
-                // FoldersList stays null until GetFolders runs, so a folder search needs a full
+                // FoldersList stays empty until GetFolders runs, so a folder search needs a full
                 // scan first.
                 foreach (string folder in FoldersList)
                 {

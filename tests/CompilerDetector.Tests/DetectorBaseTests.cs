@@ -27,6 +27,35 @@ namespace CompilerDetector.Tests
             }
         }
 
+        /// <summary>
+        /// The six-flag Detect overloads scan only what they are asked for, a folder search before
+        /// any folder scan finds nothing, and AutoDetectAll still runs the full scan after them.
+        /// </summary>
+        [Fact]
+        public void DetectScansWhatItIsAskedForAndAutoDetectAllTheRest()
+        {
+            const string Updates = @"SOFTWARE\Microsoft\Updates\Some Product";
+            try
+            {
+                InstalledPrograms.DetectPrograms();
+                TestHost.SetValue(Uninstall, "DisplayName", "Some Tool 2.0");
+                TestHost.SetValue(Updates + @"\KB5034441", "ThisVersionInstalled", "Y");
+
+                InstalledPrograms.Detect(false, false, false, false, false, false);
+                InstalledPrograms.Detect("", false, false, false, false, false, false);
+                Assert.False(InstalledPrograms.IsInstalled("some tool"));
+                Assert.False(InstalledPrograms.IsInFolder("some tool"));
+
+                TestHost.WithStubs(InstalledPrograms.AutoDetectAll);
+                Assert.True(InstalledPrograms.IsUpdateInstalled("KB5034441"));
+            }
+            finally
+            {
+                TestHost.DeleteKey(Uninstall);
+                TestHost.DeleteKey(Updates);
+            }
+        }
+
         [Fact]
         public void PowerShellVersionComesFromTheSeededRegistry()
         {
