@@ -476,6 +476,7 @@ namespace UtilityCommon
                 if (keyVC2010x64 != null)
                 {
                     string Version = (string)keyVC2010x64.GetValue("Version");
+                    keyVC2010x64.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -509,6 +510,7 @@ namespace UtilityCommon
                 if (keyVC2010x86 != null)
                 {
                     string Version = (string)keyVC2010x86.GetValue("Version");
+                    keyVC2010x86.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -538,6 +540,7 @@ namespace UtilityCommon
                 if (keyVSRapidEnv64 != null)
                 {
                     string Version = (string)keyVSRapidEnv64.GetValue("Version");
+                    keyVSRapidEnv64.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -580,6 +583,7 @@ namespace UtilityCommon
                 if (keyVSRapidEnv32 != null)
                 {
                     string Version = (string)keyVSRapidEnv32.GetValue("Version");
+                    keyVSRapidEnv32.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -882,6 +886,7 @@ namespace UtilityCommon
                         }
                     }
                     catch { }
+                    proc.Dispose();
                 }
             }
             catch { }
@@ -985,6 +990,8 @@ namespace UtilityCommon
                         }
                     }
                 }
+                ServiceList.Dispose();
+                Query.Dispose();
             }
             catch { }
             // The flag is set even when the query fails. IsDriverRunning and GetSentinelDrivers
@@ -1049,6 +1056,8 @@ namespace UtilityCommon
                     }
                     catch { }
                 }
+                ServiceList.Dispose();
+                Query.Dispose();
             }
             catch { }
             // As with system drivers, a failed query still marks the scan as done.
@@ -1337,6 +1346,7 @@ namespace UtilityCommon
                                     {
                                         List.Add(UInfo);
                                     }
+                                    SomeKey.Close();
                                 }
                             }
                         }
@@ -1457,6 +1467,7 @@ namespace UtilityCommon
             if (MatchesPartialVersion(Value, "14.1x."))    { return "2017"; }
             if (MatchesPartialVersion(Value, "14.2x."))    { return "2019"; }
             if (MatchesPartialVersion(Value, "14.3x."))    { return "2022"; }
+            if (MatchesPartialVersion(Value, "14.4x."))    { return "2022"; }
             if (MatchesPartialVersion(Value, "14.5x."))    { return "2026"; }
             // "20xx" stands in for versions outside the listed 14.x ranges. The entry is still
             // named and listed, just without a year.
