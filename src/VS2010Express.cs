@@ -158,11 +158,10 @@ namespace UtilityCommon
 				{
 					this.PATH_Expected.Add (Path.Combine (this.VS7CommonDir, @"IDE"));
 				}
-				else
+				else if (!string.IsNullOrEmpty (this.ProductDir))
 				{
 					// if VS7CommonDir is not found from Registry, set it from the PRODUCT info
 					string vs7Folder = Path.Combine (this.ProductDir, "Common7");
-					// With an empty ProductDir this entry becomes the relative "Common7\IDE".
 					this.PATH_Expected.Add (Path.Combine (vs7Folder, @"IDE"));
 				}
 			}

@@ -245,7 +245,7 @@ namespace UtilityCommon
                 {
                     PATH_Expected.Add(System.IO.Path.Combine(VS7CommonDir, @"IDE"));
                 }
-                else
+                else if (!string.IsNullOrEmpty(ProductDir))
                 {
                     string common7FromProduct = System.IO.Path.Combine(ProductDir, "Common7");
                     PATH_Expected.Add(System.IO.Path.Combine(common7FromProduct, @"IDE"));

@@ -194,13 +194,12 @@ public class VS2015 : VisualStudioBase
             }
 
             // When VS7CommonDir is empty this falls back to ProductDir\Common7. If ProductDir is
-            // also empty, Path.Combine yields the relative path "Common7\IDE", which is still
-            // added.
+            // also empty, nothing is added.
             if (!string.IsNullOrEmpty(VS7CommonDir))
             {
                 PATH_Expected.Add(Path.Combine(VS7CommonDir, @"IDE"));
             }
-            else
+            else if (!string.IsNullOrEmpty(ProductDir))
             {
                 string xfolder = Path.Combine(ProductDir, @"Common7");
                 PATH_Expected.Add(Path.Combine(xfolder, @"IDE"));
@@ -390,13 +389,13 @@ public class VS2015Community : VisualStudioBase
                 PATH_Expected.Add(Path.Combine(ProductDir, @"VC\bin")); 
             }
 
-            // With no VS7CommonDir this falls back to ProductDir\Common7\IDE, which is a relative
-            // path when ProductDir is empty.
+            // With no VS7CommonDir this falls back to ProductDir\Common7\IDE, when there is a
+            // ProductDir.
             if (!string.IsNullOrEmpty(VS7CommonDir))
             {
                 PATH_Expected.Add(Path.Combine(VS7CommonDir, @"IDE"));
             }
-            else
+            else if (!string.IsNullOrEmpty(ProductDir))
             {
                 string xfolder = Path.Combine(ProductDir, @"Common7");
                 PATH_Expected.Add(Path.Combine(xfolder, @"IDE"));
@@ -576,13 +575,12 @@ public class VS2015Express : VisualStudioBase
                 PATH_Expected.Add(Path.Combine(ProductDir, @"VC\bin"));  
             }
 
-            // The fallback to ProductDir\Common7\IDE becomes the relative "Common7\IDE" when
-            // ProductDir is empty.
+            // The fallback to ProductDir\Common7\IDE is skipped when ProductDir is empty.
             if (!string.IsNullOrEmpty(VS7CommonDir))
             {
                 PATH_Expected.Add(Path.Combine(VS7CommonDir, @"IDE"));
             }
-            else
+            else if (!string.IsNullOrEmpty(ProductDir))
             {
                 string xfolder = Path.Combine(ProductDir, @"Common7");
                 PATH_Expected.Add(Path.Combine(xfolder, @"IDE"));

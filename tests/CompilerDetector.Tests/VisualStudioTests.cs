@@ -182,7 +182,7 @@ namespace CompilerDetector.Tests
         /// <summary>
         /// VS 2002-2015 (here 2012, 9 points expected): the install folder, the VC folder with
         /// .exe and .lib files, VS7CommonDir and the expected LIB/PATH folders each score, and any
-        /// point makes the edition installed.
+        /// point makes the edition installed. A Common7\IDE under the working folder scores nothing.
         /// </summary>
         [Theory]
         [InlineData(true, true, true, 6)]
@@ -191,8 +191,11 @@ namespace CompilerDetector.Tests
         [InlineData(false, false, false, 0)]
         public void Vs2002To2015ScoresWhatItFinds(bool seeded, bool vcFiles, bool vs7CommonDir, int score)
         {
+            string old = Environment.CurrentDirectory;
             try
             {
+                Environment.CurrentDirectory = TestHost.NewFolder();
+                Directory.CreateDirectory(Path.Combine("Common7", "IDE"));
                 if (seeded)
                 {
                     SeedSetup("11.0", vcFiles, vs7CommonDir);
@@ -207,6 +210,7 @@ namespace CompilerDetector.Tests
             }
             finally
             {
+                Environment.CurrentDirectory = old;
                 TestHost.DeleteKey(SetupKey + "11.0");
             }
         }
