@@ -486,6 +486,7 @@ namespace UtilityCommon
                         if (roUninstall != null)
                         {
                             string value = (string)roUninstall.GetValue(DISPLAY_VERSION);
+                            roUninstall.Close();
                             if (!string.IsNullOrEmpty(value))
                             {
                                 value = value.Trim();

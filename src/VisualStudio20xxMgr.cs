@@ -88,11 +88,13 @@ namespace UtilityCommon
 									if(regProductAndID != null)
 										{
 										RegistryKey regCapabilities = regProductAndID.OpenSubKey(CAPABILITIES, false);
+										regProductAndID.Close();
 										
 										if(regCapabilities != null)
 											{
 											string ApplicationDescription = (string)regCapabilities.GetValue(APPLICATION_DESCRIPTION);
 											string ApplicationName = (string)regCapabilities.GetValue(APPLICATION_NAME);
+											regCapabilities.Close();
 
 											if(String.IsNullOrEmpty(ApplicationDescription) == false)
 												{
@@ -150,6 +152,7 @@ namespace UtilityCommon
 								} // if(String.IsNullOrEmpty(s) == false)
 							} // foreach
 						} // 	if(Strings.IsNullOrEmpty(aRegKeys) == false)
+					regMicrosoft.Close();
 					} // if(regMicrosoft != null)
 				}
 			catch
@@ -225,7 +228,7 @@ namespace UtilityCommon
 					}
 				catch(Exception ex)
 					{
-					ShowError(null, string.Format("{0}Error: {1}", Tab2, ex.Message));
+					Msgs.Add(new MsgEventArgs(MsgCategory.Error, string.Format("{0}Error: {1}", Tab2, ex.Message)));
 					}
 				}
 			} // DetectAndRegister

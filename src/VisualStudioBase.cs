@@ -655,6 +655,7 @@ namespace UtilityCommon
 						{ 
 							this.VS_Folder = value; 
 						}
+						regkey.Close();
 					}
 				}
 				catch
@@ -674,6 +675,7 @@ namespace UtilityCommon
 							{ 
 								this.VC_Folder = value; 
 							}
+							regkey.Close();
 						}
 					}
 				}
@@ -694,6 +696,7 @@ namespace UtilityCommon
 							{ 
 								this.PPE_Intel_Folder = value; 
 							}
+							regkey.Close();
 						}
 					}
 				}
@@ -742,6 +745,7 @@ namespace UtilityCommon
 									PPE_VC_Folder = PPE_VC_Folder.Replace("VC", "Intel Fortran\\Microsoft Files\\VC");   
 								}
 							}
+							regkey.Close();
 						}
 					}
 				}
