@@ -98,7 +98,7 @@ namespace UtilityCommon
 
         public static ArrayList ProgramsList { get; private set; } = new ArrayList();
         public static ArrayList UpdatesList { get; private set; } = new ArrayList();
-        public static ArrayList FoldersList { get; private set; }
+        public static ArrayList FoldersList { get; private set; } = new ArrayList();
         public static ArrayList ProcessesList { get; private set; } = new ArrayList();
         public static ArrayList VCPrerequisitesList { get; private set; } = new ArrayList();
         public static ArrayList VCPrerequisitesVersionsList { get; private set; } = new ArrayList();
@@ -204,12 +204,12 @@ namespace UtilityCommon
 
         public static void Detect(bool bGetEnvVars, bool bGetPathSegs, bool bGetInstalled, bool bGetUpdates, bool bGetProcesses, bool bGetServices)
         {
-            Detect(null, true, true, true, true, false, true, true, false);
+            Detect(null, bGetEnvVars, bGetPathSegs, bGetInstalled, bGetUpdates, false, bGetProcesses, bGetServices, false);
         }
 
         public static void Detect(string Tab, bool bGetEnvVars, bool bGetPathSegs, bool bGetInstalled, bool bGetUpdates, bool bGetProcesses, bool bGetServices)
         {
-            Detect(Tab, true, true, true, true, false, true, true, false);
+            Detect(Tab, bGetEnvVars, bGetPathSegs, bGetInstalled, bGetUpdates, false, bGetProcesses, bGetServices, false);
         }
 
         public static void Detect(string Tab, bool bGetEnvVars, bool bGetPathSegs, bool bGetInstalled, bool bGetUpdates, bool bGetFolders, bool bGetProcesses, bool bGetServices, bool bGetSystemDrivers)
@@ -264,9 +264,9 @@ namespace UtilityCommon
             // IncludeSignedDrivers is also on.
             if (bGetSignedDrivers && InstalledPrograms.IncludeSignedDrivers)    { ShowInfo(Tab + Tab1 + "Processing signed drivers"); GetSignedDrivers(); }
 
-            // This is set after any scan, even one that read only the uninstall data.
-            // AutoDetectAll then does nothing.
-            bProcessedAll = true;
+            // This is set only after a scan that read everything, so AutoDetectAll still runs the
+            // full scan after a partial one.
+            if (bGetEnvVars && bGetPathSegs && bGetPrograms && bGetPrereqs && bGetPowerShell && bGetPyVersions && bGetUpdates && bGetFolders && bGetProcesses && bGetServices && bGetSystemDrivers && bGetSignedDrivers) { bProcessedAll = true; }
 
             if (ShowMode == eShowMode.OnceOnly)
             {
@@ -476,6 +476,7 @@ namespace UtilityCommon
                 if (keyVC2010x64 != null)
                 {
                     string Version = (string)keyVC2010x64.GetValue("Version");
+                    keyVC2010x64.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -509,6 +510,7 @@ namespace UtilityCommon
                 if (keyVC2010x86 != null)
                 {
                     string Version = (string)keyVC2010x86.GetValue("Version");
+                    keyVC2010x86.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -538,6 +540,7 @@ namespace UtilityCommon
                 if (keyVSRapidEnv64 != null)
                 {
                     string Version = (string)keyVSRapidEnv64.GetValue("Version");
+                    keyVSRapidEnv64.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -580,6 +583,7 @@ namespace UtilityCommon
                 if (keyVSRapidEnv32 != null)
                 {
                     string Version = (string)keyVSRapidEnv32.GetValue("Version");
+                    keyVSRapidEnv32.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -882,6 +886,7 @@ namespace UtilityCommon
                         }
                     }
                     catch { }
+                    proc.Dispose();
                 }
             }
             catch { }
@@ -985,6 +990,8 @@ namespace UtilityCommon
                         }
                     }
                 }
+                ServiceList.Dispose();
+                Query.Dispose();
             }
             catch { }
             // The flag is set even when the query fails. IsDriverRunning and GetSentinelDrivers
@@ -1049,6 +1056,8 @@ namespace UtilityCommon
                     }
                     catch { }
                 }
+                ServiceList.Dispose();
+                Query.Dispose();
             }
             catch { }
             // As with system drivers, a failed query still marks the scan as done.
@@ -1337,6 +1346,7 @@ namespace UtilityCommon
                                     {
                                         List.Add(UInfo);
                                     }
+                                    SomeKey.Close();
                                 }
                             }
                         }
@@ -1457,6 +1467,7 @@ namespace UtilityCommon
             if (MatchesPartialVersion(Value, "14.1x."))    { return "2017"; }
             if (MatchesPartialVersion(Value, "14.2x."))    { return "2019"; }
             if (MatchesPartialVersion(Value, "14.3x."))    { return "2022"; }
+            if (MatchesPartialVersion(Value, "14.4x."))    { return "2022"; }
             if (MatchesPartialVersion(Value, "14.5x."))    { return "2026"; }
             // "20xx" stands in for versions outside the listed 14.x ranges. The entry is still
             // named and listed, just without a year.
@@ -1892,7 +1903,7 @@ namespace UtilityCommon
             if (!string.IsNullOrEmpty(SearchTerm))
             {
                 SearchTerm = SearchTerm.ToLower();
-                // FoldersList stays null until GetFolders runs, so a folder search needs a full
+                // FoldersList stays empty until GetFolders runs, so a folder search needs a full
                 // scan first.
                 foreach (string folder in FoldersList)
                 {
