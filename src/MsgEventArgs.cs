@@ -115,7 +115,6 @@ namespace UtilityCommon
         string msg = null;
         string formattedMsg;
         bool bold = false;
-        int numMsgArgs = 0;
 
         ArrayList msgArgs = Params.ToArrayList(args);
 
@@ -125,7 +124,6 @@ namespace UtilityCommon
           {
             linkArg = msgArgs[0];
             msgArgs.RemoveAt(0);
-            numMsgArgs++;
           }
         }
 
@@ -133,7 +131,6 @@ namespace UtilityCommon
         {
           msg = (string)msgArgs[0];
           msgArgs.RemoveAt(0);
-          numMsgArgs++;
         }
 
         if (String.IsNullOrEmpty(msg))
