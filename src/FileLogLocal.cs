@@ -405,19 +405,14 @@ namespace UtilityCommon
 
           NumEntries++;
         }
+
+        FileLogListener.Flush();
       }
       catch (SystemException)
       {
         //This will cause subsequent calls to FileLogListener to operate like no-ops
         System.Diagnostics.Trace.Listeners.Remove(FileLogListener);
         FileLogListener = null;
-      }
-      finally
-      {
-        if (FileLogListener != null)
-        {
-          FileLogListener.Flush();
-        }
       }
     }
 
