@@ -865,15 +865,15 @@ namespace UtilityCommon
                     // match. The test for "cn" is a plain substring, so it also counts inside
                     // longer words. For example, a message containing "dns", "claim", "x.509" and
                     // "cn" scores 4 and maps to RemoteEndpointDNSClaimMissing.
-                    int church = 0;
-                    if (msg.Contains("dns")) church++;
-                    if (msg.Contains("claim")) church++;
-                    if (msg.Contains("cn")) church++;
-                    if (msg.Contains("x.509")) church++;
-                    if (msg.Contains("licensing.beldabex.com")) church++;
-                    if (msg.Contains("publisher.beldabex.com")) church++;
-                    if (msg.Contains("distinguished")) church++;
-                    if (church >= 4)
+                    int score = 0;
+                    if (msg.Contains("dns")) score++;
+                    if (msg.Contains("claim")) score++;
+                    if (msg.Contains("cn")) score++;
+                    if (msg.Contains("x.509")) score++;
+                    if (msg.Contains("licensing.beldabex.com")) score++;
+                    if (msg.Contains("publisher.beldabex.com")) score++;
+                    if (msg.Contains("distinguished")) score++;
+                    if (score >= 4)
                     {
                         status_code = eStatusCodes.RemoteEndpointDNSClaimMissing;
                     }
