@@ -369,7 +369,7 @@ namespace UtilityCommon
       try
       {
         // All lines of one message share the same timestamp.
-        string md2 = TimeStamp.Get();
+        string Stamp = TimeStamp.Get();
 
         foreach (string item in lines)
         {
@@ -399,7 +399,7 @@ namespace UtilityCommon
           StringBuilder sb = new StringBuilder();
 
           //Stamp,severity,entry
-          sb.AppendFormat("{0} {1}{2}", md2, Prefix, item);
+          sb.AppendFormat("{0} {1}{2}", Stamp, Prefix, item);
 
           FileLogListener.WriteLine(sb.ToString());
 
