@@ -1327,10 +1327,10 @@ public class StatusCodes
 			// then equals strCode and the shorter form is used. For example, an undefined 98765
 			// gives "Error number 98765.", while a defined but unhandled member gives "Error
 			// number N  =  Name.".
-			string text2 = Code.ToString();
+			string strName = Code.ToString();
 			// The comparison ignores case. Only numeric strings are compared against names here,
 			// so case makes no difference.
-			if (string.Compare(strCode, text2, true) != 0) {
+			if (string.Compare(strCode, strName, true) != 0) {
 				text = string.Format("An unknown error occurred. Error number {0}  =  {1}. ", (int)Code, Code.ToString());
 			} else {
 				text = string.Format("An unknown error occurred. Error number {0}. ", (int)Code);
