@@ -241,7 +241,7 @@ namespace UtilityCommon
             DateTime thisDateCST = UserTime_CST.Date; // Remove the hour, minute, seconds (make them zero)
             if (nOffset > 0)
             {
-                thisDateCST = thisDateCST.AddDays((double)nOffset);
+                thisDateCST = thisDateCST.AddDays(nOffset);
             }
 
             // The window starts at 21:00 on that Sunday's server date. If that time is invalid or
