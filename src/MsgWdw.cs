@@ -191,8 +191,8 @@ namespace UtilityCommon
                         if (ActionMgr.Execute(node.Tag))
                         {
                             // Replacing the tag with -1 marks the link as used once the action
-                            // reports success. Whether a later right-click runs again depends on
-                            // how ActionMgr.Execute treats -1.
+                            // reports success. ActionMgr.Execute runs nothing for -1, so a later
+                            // right-click on the line does nothing.
                             node.Tag = -1;
                         }
                     }
@@ -1043,8 +1043,8 @@ namespace UtilityCommon
             TreeNode header = null;
             try
             {
-                // Both branches return the same node, which is never added to the tree by the
-                // shown code, so expanding it does not change the visible list.
+                // Both branches return the same node, which is never added to the tree, so
+                // expanding it does not change the visible list.
                 if (mClass == MsgClass.Misc)
                 {
                     header = MiscMsgs;
