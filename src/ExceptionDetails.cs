@@ -890,7 +890,6 @@ namespace UtilityCommon
                 {
                     if (ex_ptr.Message != null)
                     {
-                        string message = ex_ptr.Message;
                         string lcMessage = ex_ptr.Message.ToLower();
                         // Order matters. An HTTP status in the message wins over the Websense and
                         // guest-network keyword tests, which win over the "rejected establishment
@@ -937,7 +936,6 @@ namespace UtilityCommon
                 {
                     if (ex_ptr.Message != null)
                     {
-                        string message = ex_ptr.Message;
                         if (ex_ptr.Message.ToLower().Contains("certificate"))
                         {
                             status_code = eStatusCodes.CertificateValidationFailed;
@@ -1021,7 +1019,6 @@ namespace UtilityCommon
             else if (ex_type == typeof(XmlException))
             {
                 status_code = eStatusCodes.XmlException;
-                string msg = ex_ptr.Message;
                 string lcMsg = ex_ptr.Message.ToLower();
                 if (lcMsg.Contains("exceeded") && lcMsg.Contains("maxstringcontentlength"))
                 {
