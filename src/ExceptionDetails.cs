@@ -520,7 +520,7 @@ namespace UtilityCommon
                             // Only the direct inner exception is checked, not every level between
                             // the outer and the base.
                             Exception inner = final_ex.InnerException;
-                            if (!(inner == null))
+                            if (inner != null)
                             {
                                 Type inner_type = inner.GetType();
                                 eStatusCodes inner_code = MapExceptionTypeToCode(inner, inner_type);
