@@ -1157,7 +1157,6 @@ namespace UtilityCommon
             {
                 level++;
                 e = e.InnerException;
-                continue;
             }
             return level;
 
