@@ -265,7 +265,7 @@ namespace UtilityCommon
 
 				if (IsMatch)
 				{
-					return (int)i;
+					return i;
 				}
 			}
 

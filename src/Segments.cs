@@ -322,7 +322,7 @@ namespace UtilityCommon
 				/* else */
 				if (0==String.Compare(A[i], ExactKey, true))
 				{
-					return (int)i;
+					return i;
 				}
 			}
 
@@ -351,7 +351,7 @@ namespace UtilityCommon
 
 				if (IsMatch)
 				{
-					return (int)i;
+					return i;
 				}
 			}
 
