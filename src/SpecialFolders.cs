@@ -52,10 +52,10 @@ namespace UtilityCommon
 			CommonPrograms = CSIDL_COMMON_PROGRAMS,
 			CommonStartMenuPrograms = CSIDL_COMMON_PROGRAMS,
 			CommonDesktopDirectory = CSIDL_COMMON_DESKTOPDIRECTORY,
-			CommonDocuments = 0x2E,
+			CommonDocuments = CSIDL_COMMON_DOCUMENTS,
 			ProgramFilesX86 = CSIDL_PROGRAM_FILESX86,
 			Windows = CSIDL_WINDOWS,
-			UserProfile = 0x28,
+			UserProfile = CSIDL_PROFILE,
 		}
 
 		private const int CSIDL_COMMON_STARTMENU = 0x0016;  // All Users\Start Menu
