@@ -33,8 +33,8 @@ namespace UtilityCommon
     {
         public static readonly string TABLE_NAME = "Detected_Matlabs";
         /// <summary>
-        /// Unlike the compiler table, the OID entry here also sets the fifth flag. The column is
-        /// named CompilerName, but MatlabInfo.AddRow stores the release name in it.
+        /// Unlike the compiler table, the OID entry here is also marked unique. The column is
+        /// named CompilerName, but AddRow(MatlabInfo) stores the release name in it.
         /// </summary>
         private static DBColumnInfo[] TABLE_COLUMNS = new DBColumnInfo[]{
                               new DBColumnInfo( DetectedMatlabsColumnNames.CELL_FAMILYOID, BaseDataTable.TYPE_String, false, false, false, System.Data.MappingType.Attribute, null)

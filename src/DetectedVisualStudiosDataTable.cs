@@ -13,7 +13,7 @@ namespace UtilityCommon
     public static readonly string TABLE_NAME = "Detected_VisualStudios";
 
     /// <summary>
-    /// Column list in creation order. OID is the only column with the second flag set, and every
+    /// Column list in creation order. OID is the only primary-key column, and every
     /// column maps to an XML attribute.
     /// </summary>
     private static DBColumnInfo[] TABLE_COLUMNS = new DBColumnInfo[]
