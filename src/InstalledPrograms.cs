@@ -657,8 +657,8 @@ namespace UtilityCommon
             //
             // Microsoft Visual C++ 2005 SP1 Redistributable (x64);   8.0.61187;   0x09;   8;   0;   61187;   4294967295;   61;   0;   23807173
 
-            bool bContains64 = false;
-            bool bContains2005 = false;
+            bool bIsRedist2005 = false;
+            bool bHasVersion80 = false;
 
             if (dn != null)
             {
@@ -668,12 +668,12 @@ namespace UtilityCommon
                 // redistributable" with an empty version does not.
                 if (dn.Contains("c++") && dn.Contains("2005") && dn.Contains("redist"))
                 {
-                    bContains64 = true;
+                    bIsRedist2005 = true;
                 }
 
                 if (dn.Contains("8.0."))
                 {
-                    bContains2005 = true;
+                    bHasVersion80 = true;
                 }
             }
 
@@ -681,18 +681,16 @@ namespace UtilityCommon
             {
                 if (dv.Contains("c++") && dv.Contains("2005") && dv.Contains("redist"))
                 {
-                    bContains64 = true;
+                    bIsRedist2005 = true;
                 }
 
                 if (dv.Contains("8.0."))
                 {
-                    bContains2005 = true;
+                    bHasVersion80 = true;
                 }
             }
 
-            // The flag names do not describe what they record; the test is simply that both
-            // conditions were met.
-            if (!(bContains64 && bContains2005))
+            if (!(bIsRedist2005 && bHasVersion80))
             {
                 return false;
             }
