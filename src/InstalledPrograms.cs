@@ -794,18 +794,18 @@ namespace UtilityCommon
         {
             // Both locations are scanned. Folder names are lower-cased and merged without
             // duplicates, so FoldersList holds bare folder names rather than paths.
-            string ProgFiles64Bit_x64 = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
-            string ProgFiles64Bit_x86 = null;
+            string ProgFilesX86 = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
+            string ProgFilesX64 = null;
 
             // ProgramFilesX64 is read only on 64-bit Windows. Otherwise the second scan gets null
             // and returns an empty list.
             if (Environment.Is64BitOperatingSystem)
             {
-                ProgFiles64Bit_x86 = SpecialFolders.ProgramFilesX64;
+                ProgFilesX64 = SpecialFolders.ProgramFilesX64;
             }
 
-            ArrayList List1 = GetFolders(ProgFiles64Bit_x64);
-            ArrayList List2 = GetFolders(ProgFiles64Bit_x86);
+            ArrayList List1 = GetFolders(ProgFilesX86);
+            ArrayList List2 = GetFolders(ProgFilesX64);
 
             foreach (string temp in List2) { if (!List1.Contains(temp)) { List1.Add(temp); } }
 
