@@ -971,12 +971,12 @@ namespace UtilityCommon
                                     catch { }
                                     try { Started = service.GetPropertyValue("Started").ToString(); }
                                     catch { }
-                                    try { StartMode = service.GetPropertyValue("StartMode").ToString().ToString(); }
+                                    try { StartMode = service.GetPropertyValue("StartMode").ToString(); }
                                     catch { }
                                     try { StartName = service.GetPropertyValue("StartName").ToString(); }
                                     catch { }
 
-                                    try { State = service.GetPropertyValue("State").ToString().ToString(); }
+                                    try { State = service.GetPropertyValue("State").ToString(); }
                                     catch { }
                                     try { Status = service.GetPropertyValue("Status").ToString(); }
                                     catch { }
