@@ -536,11 +536,11 @@ namespace UtilityCommon
 
             try
             {
-                RegistryKey keyVSRapidEnv64 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes\x64");
-                if (keyVSRapidEnv64 != null)
+                RegistryKey keyVCRuntimes64 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes\x64");
+                if (keyVCRuntimes64 != null)
                 {
-                    string Version = (string)keyVSRapidEnv64.GetValue("Version");
-                    keyVSRapidEnv64.Close();
+                    string Version = (string)keyVCRuntimes64.GetValue("Version");
+                    keyVCRuntimes64.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -579,11 +579,11 @@ namespace UtilityCommon
 
             try
             {
-                RegistryKey keyVSRapidEnv32 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes\x86");
-                if (keyVSRapidEnv32 != null)
+                RegistryKey keyVCRuntimes32 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes\x86");
+                if (keyVCRuntimes32 != null)
                 {
-                    string Version = (string)keyVSRapidEnv32.GetValue("Version");
-                    keyVSRapidEnv32.Close();
+                    string Version = (string)keyVCRuntimes32.GetValue("Version");
+                    keyVCRuntimes32.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
