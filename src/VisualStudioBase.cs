@@ -917,12 +917,12 @@ namespace UtilityCommon
 			if ( IsVersionValid ) 
 			{
 				int nLibCount = (LIB_Expected != null) ? LIB_Expected.Count : 0;
-				// Versions up to enum value 19 expect at least 2 LIB and 2 PATH entries even when
+				// Versions up to VS2015 expect at least 2 LIB and 2 PATH entries even when
 				// fewer were listed. The score then cannot be full when the list is short.
-				if ( 0 == nLibCount && (int)VS_Version <= 19 ) { nLibCount = 2; }
+				if ( 0 == nLibCount && VS_Version <= eVSVersion.VS2015 ) { nLibCount = 2; }
 
 				int nPathCount = (PATH_Expected != null) ? PATH_Expected.Count : 0;
-				if ( nPathCount <= 1 && (int)VS_Version <= 19 ) { nPathCount = 2; }
+				if ( nPathCount <= 1 && VS_Version <= eVSVersion.VS2015 ) { nPathCount = 2; }
 
 				nPathsExpected += nLibCount;
 				nPathsExpected += nPathCount;
