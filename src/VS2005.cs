@@ -108,7 +108,7 @@ namespace UtilityCommon
 			}
 
 			// Version Info
-			this.InstalledVersion = (string) VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
+			this.InstalledVersion = VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
 																						 REGISTRY_PRODUCT_VERSION_KEY1,
 																						 REGISTRY_PRODUCT_VERSION_KEY2,
 																						 REGISTRY_PRODUCT_VERSION_KEY3);
@@ -130,7 +130,7 @@ namespace UtilityCommon
 			this.SDKDir = Path.Combine (this.ProductDir, FOLDER_SDK_LIB_PATH_KEY);
 
 			// Version Info
-			this.InstalledVersion = (string) VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
+			this.InstalledVersion = VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
 																						 REGISTRY_PRODUCT_VERSION_KEY1,
 																						 REGISTRY_PRODUCT_VERSION_KEY2,
 																						 REGISTRY_PRODUCT_VERSION_KEY3);

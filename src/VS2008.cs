@@ -114,7 +114,7 @@ namespace UtilityCommon
 			}
 
 			// Version Info
-			this.InstalledVersion = (string) VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
+			this.InstalledVersion = VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
 																						 REGISTRY_PRODUCT_VERSION_KEY1,
 																						 REGISTRY_PRODUCT_VERSION_KEY2,
 																						 REGISTRY_PRODUCT_VERSION_KEY3);
@@ -145,7 +145,7 @@ namespace UtilityCommon
 			this.SDKDir = Path.Combine (sdkProgramFolder, FOLDER_SDK_LIB_PATH_KEY);
 
 			// Version Info
-			this.InstalledVersion = (string) VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
+			this.InstalledVersion = VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
 																						 REGISTRY_PRODUCT_VERSION_KEY1,
 																						 REGISTRY_PRODUCT_VERSION_KEY2,
 																						 REGISTRY_PRODUCT_VERSION_KEY3);

@@ -153,7 +153,7 @@ namespace UtilityCommon
 			// fill any paths still empty with defaults...
 			this.SetDefaultPaths();
 			// Version Info
-			this.InstalledVersion = (string) VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
+			this.InstalledVersion = VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
 																						 REGISTRY_PRODUCT_VERSION_KEY1,
 																						 REGISTRY_PRODUCT_VERSION_KEY2,
 																						 REGISTRY_PRODUCT_VERSION_KEY3,
@@ -174,7 +174,7 @@ namespace UtilityCommon
 			this.SetDefaultPaths();
 
 			// Version Info
-			this.InstalledVersion = (string) VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
+			this.InstalledVersion = VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
 																						 REGISTRY_PRODUCT_VERSION_KEY1,
 																						 REGISTRY_PRODUCT_VERSION_KEY2,
 																						 REGISTRY_PRODUCT_VERSION_KEY3,
