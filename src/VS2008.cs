@@ -89,18 +89,18 @@ namespace UtilityCommon
 					// exists, even if ProductDir is empty.
 					try
 					{
-						string programFilesX86 = null;
+						string sdkProgramFolder = null;
 						// On 64-bit Windows the SDK is looked for under the 64-bit Program Files
 						// folder.
 						if (BaseInfo.IsWindows64)
 						{
-							programFilesX86 = SpecialFolders.ProgramFilesX64;
+							sdkProgramFolder = SpecialFolders.ProgramFilesX64;
 						}
 						else
 						{
-							programFilesX86 = SpecialFolders.ProgramFilesX86;
+							sdkProgramFolder = SpecialFolders.ProgramFilesX86;
 						}
-						this.SDKDir = Path.Combine (programFilesX86, FOLDER_SDK_LIB_PATH_KEY);
+						this.SDKDir = Path.Combine (sdkProgramFolder, FOLDER_SDK_LIB_PATH_KEY);
 					}
 					catch { /* do nothing */ }
 
