@@ -36,7 +36,7 @@ namespace UtilityCommon
             {
                 // Copy the static event to a local so the null test and the call use the same
                 // delegate list.
-                MsgEventHandler de = (MsgEventHandler)MsgEvent;
+                MsgEventHandler de = MsgEvent;
                 // Any exception thrown by a subscriber is swallowed, so a faulty UI handler cannot
                 // stop detection or display.
                 if (de != null && args != null) de(this, args);
