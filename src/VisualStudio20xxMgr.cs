@@ -193,8 +193,7 @@ namespace UtilityCommon
 
 						if(Versions.Contains(VSinfo.SortedArrayKey) == false)
 							{
-							object obj = VSinfo;
-							Versions.Add(VSinfo.SortedArrayKey, obj);
+							Versions.Add(VSinfo.SortedArrayKey, VSinfo);
 							}
 						else
 							{
@@ -212,8 +211,7 @@ namespace UtilityCommon
 									{
 									// Replace the existing version with the new version
 									Versions.RemoveAt(Index);
-									object obj = VSinfo;
-									Versions.Add(VSinfo.SortedArrayKey, obj);
+									Versions.Add(VSinfo.SortedArrayKey, VSinfo);
 									}
 								}
 							}
@@ -222,8 +220,7 @@ namespace UtilityCommon
 					if(CanAdd() && Versions.Contains(VSinfo.SortedArrayKey) == false)
 						{
 						// add key and current value to the hashtable
-						object obj = VSinfo;
-						Versions.Add(VSinfo.SortedArrayKey, obj);
+						Versions.Add(VSinfo.SortedArrayKey, VSinfo);
 						}
 					}
 				catch(Exception ex)

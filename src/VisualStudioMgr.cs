@@ -135,8 +135,7 @@ public class VisualStudioMgr : IMedic
 								    string.Format("{0}Detected:  [scored {1,2} of {2,2}]   {3}",
 								    Tab2, detected.Score1, detected.Score2, detected.Name));
 							    
-							    VisualStudioBase detectedVersion = detected;
-							    Versions.Add(detected.SortedArrayKey, detectedVersion);
+							    Versions.Add(detected.SortedArrayKey, detected);
 						    }
 					    }
                     }
@@ -186,8 +185,7 @@ public class VisualStudioMgr : IMedic
 									string.Format("{0}Detected:  [scored {1,2} of {2,2}]   {3}",
 									Tab2, detected.Score1, detected.Score2, detected.Name));
 								
-								VisualStudioBase detectedVersion = detected;
-								Versions.Add(sortedArrayKey, detectedVersion);
+								Versions.Add(sortedArrayKey, detected);
 							}
 							else
 							{
@@ -207,8 +205,7 @@ public class VisualStudioMgr : IMedic
 											string.Format("{0}Updated:   [scored {1,2} of {2,2}]   {3}",
 											Tab2, detected.Score1, detected.Score2, detected.Name));
 
-										VisualStudioBase detectedVersion = detected;
-										Versions.Add(sortedArrayKey, detectedVersion);
+										Versions.Add(sortedArrayKey, detected);
 									}
 								}
 							}
@@ -220,8 +217,7 @@ public class VisualStudioMgr : IMedic
 						{
 							if (!Versions.Contains(sortedArrayKey))
 							{
-								VisualStudioBase detectedVersion = detected;
-								Versions.Add(detected.SortedArrayKey, detectedVersion);
+								Versions.Add(detected.SortedArrayKey, detected);
 							}
 						}
 					}
