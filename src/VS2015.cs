@@ -80,13 +80,13 @@ public class VS2015 : VisualStudioBase
             // process runs as 32-bit or 64-bit.
             RegistryView  view  = RegistryView.Registry32;
             regvs               = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view);
-            string sep          = REGISTRY_PATH_VS;
+            string vsKeyPath    = REGISTRY_PATH_VS;
 
             // OpenSubKey returns null when the key is absent, and then every directory stays
             // empty.
             if (regvs != null)
             {
-                vs              = regvs.OpenSubKey(sep);      
+                vs              = regvs.OpenSubKey(vsKeyPath);      
             }
 
             if (vs != null)
@@ -275,11 +275,11 @@ public class VS2015Community : VisualStudioBase
             // process.
             RegistryView  view  = RegistryView.Registry32;
             regvs               = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view);
-            string sep          = REGISTRY_PATH_VS;
+            string vsKeyPath    = REGISTRY_PATH_VS;
 
             if (regvs != null)
             {
-                vs              = regvs.OpenSubKey(sep);      
+                vs              = regvs.OpenSubKey(vsKeyPath);      
             }
 
             if (vs != null)
@@ -468,11 +468,11 @@ public class VS2015Express : VisualStudioBase
             // the process.
             RegistryView  view  = RegistryView.Registry32;
             regvs               = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view);
-            string sep          = REGISTRY_PATH_VS;
+            string vsKeyPath    = REGISTRY_PATH_VS;
 
             if (regvs != null)
             {
-                vs              = regvs.OpenSubKey(sep);      
+                vs              = regvs.OpenSubKey(vsKeyPath);      
             }
 
             if (vs != null)
@@ -692,11 +692,11 @@ public class VS2015PPE : VisualStudioBase
         {
             RegistryView  view  = RegistryView.Registry32;
             regvs               = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view);
-            string sep          = REGISTRY_PATH_VS;
+            string vsKeyPath    = REGISTRY_PATH_VS;
 
             if (regvs != null)
             {
-                vs              = regvs.OpenSubKey(sep);      
+                vs              = regvs.OpenSubKey(vsKeyPath);      
             }
 
             if (vs != null)
