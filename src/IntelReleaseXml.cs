@@ -16,8 +16,8 @@ namespace UtilityCommon
         public static readonly string MATLAB_MAXVER_ATTRIBUTE = "max_ver";
         public static readonly string MATLAB_TARGET_ATTRIBUTE = "target";
 
-        public static readonly string CCOMPILER_LIST_NODE = VisualStudioReleaseXml.MATLAB_LIST_NODE;
-        public static readonly string CCOMPILER_ITEM_NODE = VisualStudioReleaseXml.MATLAB_ITEM_NODE;
+        public static readonly string CCOMPILER_LIST_NODE = VisualStudioReleaseXml.CCOMPILER_LIST_NODE;
+        public static readonly string CCOMPILER_ITEM_NODE = VisualStudioReleaseXml.CCOMPILER_ITEM_NODE;
         public static readonly string CCOMPILER_TYPE_ATTRIBUTE = VisualStudioReleaseXml.TYPE_ATTRIBUTE;
         public static readonly string CCOMPILER_OID_ATTRIBUTE = VisualStudioReleaseXml.OID_ATTRIBUTE;
         public static readonly string CCOMPILER_NAME_ATTRIBUTE = VisualStudioReleaseXml.NAME_ATTRIBUTE;

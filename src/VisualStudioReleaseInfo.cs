@@ -6,8 +6,8 @@ namespace UtilityCommon
 {
     public static class VisualStudioReleaseXml
     {
-        public static readonly string MATLAB_LIST_NODE = "ccompilers";
-        public static readonly string MATLAB_ITEM_NODE = "ccompiler";
+        public static readonly string CCOMPILER_LIST_NODE = "ccompilers";
+        public static readonly string CCOMPILER_ITEM_NODE = "ccompiler";
         public static readonly string TYPE_ATTRIBUTE = "type";
         public static readonly string OID_ATTRIBUTE = "OID";
         public static readonly string NAME_ATTRIBUTE = "name";
