@@ -536,11 +536,11 @@ namespace UtilityCommon
 
             try
             {
-                RegistryKey keyVSRapidEnv64 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes\x64");
-                if (keyVSRapidEnv64 != null)
+                RegistryKey keyVCRuntimes64 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes\x64");
+                if (keyVCRuntimes64 != null)
                 {
-                    string Version = (string)keyVSRapidEnv64.GetValue("Version");
-                    keyVSRapidEnv64.Close();
+                    string Version = (string)keyVCRuntimes64.GetValue("Version");
+                    keyVCRuntimes64.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -579,11 +579,11 @@ namespace UtilityCommon
 
             try
             {
-                RegistryKey keyVSRapidEnv32 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes\x86");
-                if (keyVSRapidEnv32 != null)
+                RegistryKey keyVCRuntimes32 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).OpenSubKey(@"Software\Microsoft\VisualStudio\14.0\VC\Runtimes\x86");
+                if (keyVCRuntimes32 != null)
                 {
-                    string Version = (string)keyVSRapidEnv32.GetValue("Version");
-                    keyVSRapidEnv32.Close();
+                    string Version = (string)keyVCRuntimes32.GetValue("Version");
+                    keyVCRuntimes32.Close();
                     if (!string.IsNullOrEmpty(Version))
                     {
                         Version = Version.TrimStart('v');
@@ -657,8 +657,8 @@ namespace UtilityCommon
             //
             // Microsoft Visual C++ 2005 SP1 Redistributable (x64);   8.0.61187;   0x09;   8;   0;   61187;   4294967295;   61;   0;   23807173
 
-            bool bContains64 = false;
-            bool bContains2005 = false;
+            bool bIsRedist2005 = false;
+            bool bHasVersion80 = false;
 
             if (dn != null)
             {
@@ -668,12 +668,12 @@ namespace UtilityCommon
                 // redistributable" with an empty version does not.
                 if (dn.Contains("c++") && dn.Contains("2005") && dn.Contains("redist"))
                 {
-                    bContains64 = true;
+                    bIsRedist2005 = true;
                 }
 
                 if (dn.Contains("8.0."))
                 {
-                    bContains2005 = true;
+                    bHasVersion80 = true;
                 }
             }
 
@@ -681,18 +681,16 @@ namespace UtilityCommon
             {
                 if (dv.Contains("c++") && dv.Contains("2005") && dv.Contains("redist"))
                 {
-                    bContains64 = true;
+                    bIsRedist2005 = true;
                 }
 
                 if (dv.Contains("8.0."))
                 {
-                    bContains2005 = true;
+                    bHasVersion80 = true;
                 }
             }
 
-            // The flag names do not describe what they record; the test is simply that both
-            // conditions were met.
-            if (!(bContains64 && bContains2005))
+            if (!(bIsRedist2005 && bHasVersion80))
             {
                 return false;
             }
@@ -796,18 +794,18 @@ namespace UtilityCommon
         {
             // Both locations are scanned. Folder names are lower-cased and merged without
             // duplicates, so FoldersList holds bare folder names rather than paths.
-            string ProgFiles64Bit_x64 = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
-            string ProgFiles64Bit_x86 = null;
+            string ProgFilesX86 = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
+            string ProgFilesX64 = null;
 
             // ProgramFilesX64 is read only on 64-bit Windows. Otherwise the second scan gets null
             // and returns an empty list.
             if (Environment.Is64BitOperatingSystem)
             {
-                ProgFiles64Bit_x86 = SpecialFolders.ProgramFilesX64;
+                ProgFilesX64 = SpecialFolders.ProgramFilesX64;
             }
 
-            ArrayList List1 = GetFolders(ProgFiles64Bit_x64);
-            ArrayList List2 = GetFolders(ProgFiles64Bit_x86);
+            ArrayList List1 = GetFolders(ProgFilesX86);
+            ArrayList List2 = GetFolders(ProgFilesX64);
 
             foreach (string temp in List2) { if (!List1.Contains(temp)) { List1.Add(temp); } }
 
@@ -973,12 +971,12 @@ namespace UtilityCommon
                                     catch { }
                                     try { Started = service.GetPropertyValue("Started").ToString(); }
                                     catch { }
-                                    try { StartMode = service.GetPropertyValue("StartMode").ToString().ToString(); }
+                                    try { StartMode = service.GetPropertyValue("StartMode").ToString(); }
                                     catch { }
                                     try { StartName = service.GetPropertyValue("StartName").ToString(); }
                                     catch { }
 
-                                    try { State = service.GetPropertyValue("State").ToString().ToString(); }
+                                    try { State = service.GetPropertyValue("State").ToString(); }
                                     catch { }
                                     try { Status = service.GetPropertyValue("Status").ToString(); }
                                     catch { }

@@ -89,18 +89,18 @@ namespace UtilityCommon
 					// exists, even if ProductDir is empty.
 					try
 					{
-						string programFilesX86 = null;
+						string sdkProgramFolder = null;
 						// On 64-bit Windows the SDK is looked for under the 64-bit Program Files
 						// folder.
 						if (BaseInfo.IsWindows64)
 						{
-							programFilesX86 = SpecialFolders.ProgramFilesX64;
+							sdkProgramFolder = SpecialFolders.ProgramFilesX64;
 						}
 						else
 						{
-							programFilesX86 = SpecialFolders.ProgramFilesX86;
+							sdkProgramFolder = SpecialFolders.ProgramFilesX86;
 						}
-						this.SDKDir = Path.Combine (programFilesX86, FOLDER_SDK_LIB_PATH_KEY);
+						this.SDKDir = Path.Combine (sdkProgramFolder, FOLDER_SDK_LIB_PATH_KEY);
 					}
 					catch { /* do nothing */ }
 
@@ -114,7 +114,7 @@ namespace UtilityCommon
 			}
 
 			// Version Info
-			this.InstalledVersion = (string) VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
+			this.InstalledVersion = VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
 																						 REGISTRY_PRODUCT_VERSION_KEY1,
 																						 REGISTRY_PRODUCT_VERSION_KEY2,
 																						 REGISTRY_PRODUCT_VERSION_KEY3);
@@ -145,7 +145,7 @@ namespace UtilityCommon
 			this.SDKDir = Path.Combine (sdkProgramFolder, FOLDER_SDK_LIB_PATH_KEY);
 
 			// Version Info
-			this.InstalledVersion = (string) VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
+			this.InstalledVersion = VisualStudioBase.GetLatestInstalledVersion (this.VS_Version,
 																						 REGISTRY_PRODUCT_VERSION_KEY1,
 																						 REGISTRY_PRODUCT_VERSION_KEY2,
 																						 REGISTRY_PRODUCT_VERSION_KEY3);
