@@ -589,9 +589,7 @@ namespace UtilityCommon
                         LIBRARY_PATH_Expected = libPath + ";" + libToolsPath + ";";
                     }
 
-                    string _PATH_Expected_Resolved;
-                    _PATH_Expected_Resolved = AbsBinDir;
-                    PATH_Expected_Resolved = _PATH_Expected_Resolved;
+                    PATH_Expected_Resolved = AbsBinDir;
 
                     BatchFile = Path.Combine(AbsBinDir, BATCH_FILENAME);
                     MakeExe = Path.Combine(AbsBinDir, "make.exe");
