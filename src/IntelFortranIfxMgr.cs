@@ -79,10 +79,9 @@ namespace UtilityCommon
                                 try
                                 {
                                     ShowInfo(Msgs, Tab2 + vItem.sVersion4);
-                                    object oItem = vItem;
                                     // The SortedList key is a Version, so enumeration in the other
                                     // methods runs from oldest to newest.
-                                    Versions.Add(vItem.FmSortKey, oItem);
+                                    Versions.Add(vItem.FmSortKey, vItem);
                                 }
                                 catch { }
 
