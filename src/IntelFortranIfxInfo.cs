@@ -347,16 +347,16 @@ namespace UtilityCommon
                 OfficialDisplayString = GetOfficialDisplayString(DisplayString);
             }
             //=================================
-            var dlla = (vVersionDisplayString != null && vVersionDisplayString.Major >= 0) ? vVersionDisplayString.Major : Math.Max(iMajorVersion, 0);
-            var dllb = (vVersionDisplayString != null && vVersionDisplayString.Minor >= 0) ? vVersionDisplayString.Minor : Math.Max(iMinorVersion, 0);
-            var dllc = (vVersionDisplayString != null && vVersionDisplayString.Build >= 0) ? vVersionDisplayString.Build : 0;
-            var dlld = (iRevision >= 0) ? iRevision : 0;
+            var major = (vVersionDisplayString != null && vVersionDisplayString.Major >= 0) ? vVersionDisplayString.Major : Math.Max(iMajorVersion, 0);
+            var minor = (vVersionDisplayString != null && vVersionDisplayString.Minor >= 0) ? vVersionDisplayString.Minor : Math.Max(iMinorVersion, 0);
+            var build = (vVersionDisplayString != null && vVersionDisplayString.Build >= 0) ? vVersionDisplayString.Build : 0;
+            var revision = (iRevision >= 0) ? iRevision : 0;
             //=================================
-            vVersion2 = new Version(dlla, dllb);
+            vVersion2 = new Version(major, minor);
             sVersion2 = vVersion2.ToString(2);
-            vVersion3 = new Version(dlla, dllb, dllc);
+            vVersion3 = new Version(major, minor, build);
             sVersion3 = vVersion3.ToString(3);
-            vVersion4 = new Version(dlla, dllb, dllc, dlld);
+            vVersion4 = new Version(major, minor, build, revision);
             sVersion4 = vVersion4.ToString(4);
             DllSortKey = GetDllSortKey();
             //=================================
