@@ -274,8 +274,8 @@ namespace UtilityCommon
                     throw new Exception("Intel maximum version not specified. ");
                 }
                 string tempMaxVer = _MaxRange.Replace("*", "0");
-                minver = null;
-                if (!Version.TryParse(tempMaxVer, out minver))
+                Version maxver = null;
+                if (!Version.TryParse(tempMaxVer, out maxver))
                 {
                     throw new Exception(String.Format("Specified Intel maximum version {0} not parseable or useable. ", _MaxRange));
                 }
