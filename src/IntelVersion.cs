@@ -387,11 +387,11 @@ namespace UtilityCommon
                         // The revision is right-padded to width 4 with spaces, so "67" becomes "
                         // 67" and sorts as a string.
                         sb.AppendFormat("{0}{1}.{2,4}",
-                            Major, Minor, Revision.ToString());
+                            Major, Minor, Revision);
                         break;
                     case 11:
                         sb.AppendFormat("{0}{1}.{2,4}",
-                           Major, Minor, Revision.ToString());
+                           Major, Minor, Revision);
                         break;
                     default:
                         sb.AppendFormat("{0}{1}.{2,4}",
