@@ -384,8 +384,8 @@ namespace UtilityCommon
                         sb.AppendFormat("0{0}{1}. 000", Major, Minor);
                         break;
                     case 10:
-                        // The revision is right-padded to width 4 with spaces, so "67" becomes "
-                        // 67" and sorts as a string.
+                        // The revision is padded on the left to width 4 with spaces, so "67"
+                        // becomes "  67" and sorts as a string.
                         sb.AppendFormat("{0}{1}.{2,4}",
                             Major, Minor, Revision);
                         break;
