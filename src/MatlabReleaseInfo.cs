@@ -18,7 +18,7 @@ namespace UtilityCommon
     }
 
     /// <summary>
-    /// One numerical-computing product release; the constructor throws on invalid data, and
+    /// One MATLAB release; the constructor throws on invalid data, and
     /// CreateFrom turns that into null.
     /// </summary>
     public class MatlabReleaseInfo
