@@ -23,8 +23,8 @@ namespace UtilityCommon
             GFORTRANxx_Name = "GFORTRAN81";
             GFORTRANxx_Required = true;
             InstallSubDir = "x64";
-            // Expands to "%GFORTRAN81%\x64\bin"; the doubled braces are not used, so the variable
-            // name is wrapped in percent signs for batch-file expansion.
+            // Expands to "%GFORTRAN81%\x64\bin"; the variable name is wrapped in percent signs
+            // for batch-file expansion.
             PATH_Expected_BatchFile = string.Format("%{0}%\\{1}\\bin",  GFORTRANxx_Name, InstallSubDir);
             LIBRARY_PATH_Required = false;
             MustCopyDlls = true;
